@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using GameFramework;
+using Restaurant.Game.ShopGame;
+
+namespace Restaurant
+{
+    public class AchievementUnlockDirector : Achievement
+    {
+        public AchievementUnlockDirector(List<DRAchievement> sts, AchievementState st=null) : base(sts, st)
+        {
+        }
+
+        public override AchievementType Type { get; } = AchievementType.UnlockDirector;
+
+        public override string Description
+        {
+            get
+            {
+                return GameFramework.Utility.Text.Format(currentStage.Desc, currentStage.Value);
+            }
+        }
+
+        public override void DealEvent(object sender, EventArgs e)
+        {
+            if (!(e is UnlockDirectorEventArgs))
+            {
+                return;
+            }
+            UnlockDirectorEventArgs args = (UnlockDirectorEventArgs)e;
+            if (args.value > 0)
+            {
+                this.state.Value += args.value;
+            }
+        }
+    }
+}

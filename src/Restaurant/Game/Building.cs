@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityGameFramework.Runtime;
+
+namespace Restaurant.Game
+{
+    public abstract class Building : Entity
+    {
+        protected Building()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using IslandMap;
+
+namespace Restaurant.Game
+{
+    public class VisitorData : EntityData
+    {
+        public DRCharactor Data;
+
+        public MapNode initMapNode;
+    }
+}

@@ -1,0 +1,13 @@
+using DG.Tweening;
+using Restaurant.QuestSystem;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityGameFramework.Runtime;
+
+namespace Restaurant.UI
+{
+    public class HudComponent : MonoBehaviour
+    {
+        public GameObject target;
+    }
+}

@@ -1,0 +1,17 @@
+/*
+ * Plays the sound whose id is the selected enum's integer value.
+ */
+using UnityEngine;
+using DG.Tweening;
+using Restaurant;
+
+[AddComponentMenu("UI/UIBtnSound")]
+public class UISound : MonoBehaviour
+{
+  public SoundExtension.Type type;
+
+  public void OnPlay()
+  {
+    GameEntry.Sound.PlaySound((int)type);
+  }
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+using Restaurant;
+using UnityEngine.UI;
+
+public class UITimeCountDown:MonoBehaviour
+{
+    public UITimeCountDown.IntervalCounterGetter timeCounterGetter;
+    public UITimeCountDown.CallBack countDownCallBack;
+    
+    private Restaurant.IntervalCounter m_IntervalCounter;
+
+    public Text text;
+
+    private void Start()
+    {
+        UpdateIntervalCounter();
+        
+        InvokeRepeating(nameof(UpdateTimeDisplay), 0, 1);
+    }
+
+    private void UpdateIntervalCounter()
+    {
+        if (timeCounterGetter == null) return;
+        m_IntervalCounter = timeCounterGetter();
+    }
+
+
+    private void UpdateTimeDisplay()
+    {
+        if (m_IntervalCounter == null) return;
+        
+        if(text != null)
+        {
+            text.text = m_IntervalCounter.LeftTime.TimeFormat();
+            
+            if(m_IntervalCounter.LeftTime.Ticks <= 0)
+            {
+                countDownCallBack();
+            }
+        }
+    }
+
+    public delegate Restaurant.IntervalCounter IntervalCounterGetter();
+
+    public delegate void CallBack();
+}

@@ -1,0 +1,17 @@
+/*
+ * A MonoBehaviour whose Start and Update hold no code.
+ */
+using UnityEngine;
+
+public class VisitorQueue : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+}
