@@ -1,0 +1,322 @@
+/*
+ * Stand-in for Unity's object model (UnityEngine.Object, GameObject, Component, Behaviour,
+ * MonoBehaviour): a real hierarchy of objects and components that the stand-in's player loop
+ * (Engine.cs) drives. Written from the project's callers; only what they use.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        private static int s_NextId = 1;
+        private int m_InstanceId = s_NextId++;
+        internal bool destroyed;
+
+        internal Object CloneShallow()
+        {
+            var copy = (Object)MemberwiseClone();
+            copy.m_InstanceId = s_NextId++;
+            return copy;
+        }
+
+        public virtual string name { get; set; }
+
+        public int GetInstanceID() => m_InstanceId;
+
+        private static bool IsNull(Object o) => o is null || o.destroyed;
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a), bn = IsNull(b);
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b) => !(a == b);
+
+        public static implicit operator bool(Object o) => !IsNull(o);
+
+        public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
+
+        public override int GetHashCode() => m_InstanceId;
+
+        public override string ToString() => name + " (" + GetType().Name + ")";
+
+        public static void Destroy(Object obj, float t = 0f)
+        {
+            if (IsNull(obj)) return;
+            if (t > 0f) Engine.After(t, () => Engine.DestroyNow(obj));
+            else Engine.DestroyDeferred(obj);
+        }
+
+        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+        }
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);
+
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
+            (T)Engine.Clone(original, parent);
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+            Instantiate(original, position, rotation, null);
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            var clone = (T)Engine.Clone(original, parent);
+            var t = clone is GameObject go ? go.transform : (clone as Component)?.transform;
+            if (t != null)
+            {
+                t.position = position;
+                t.rotation = rotation;
+            }
+            return clone;
+        }
+
+        public static Object Instantiate(Object original) => Engine.Clone(original, null);
+
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+
+        public static Object[] FindObjectsOfType(Type type) =>
+            Engine.AllComponents().Where(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy)
+                .Cast<Object>()
+                .Concat(type == typeof(GameObject) || type == typeof(Object)
+                    ? Engine.AllGameObjects().Where(g => g.activeInHierarchy) : Enumerable.Empty<Object>())
+                .ToArray();
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool placeholder;
+        internal bool inScene;
+        private bool m_ActiveSelf = true;
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name) : this(name, true)
+        {
+        }
+
+        public GameObject(string name, params Type[] components) : this(name, true)
+        {
+            foreach (var type in components) AddComponent(type);
+        }
+
+        internal GameObject(string name, bool register)
+        {
+            this.name = name;
+            var t = new RectTransform();
+            t.gameObject = this;
+            components.Add(t);
+            if (register) Engine.Register(this);
+        }
+
+        public Transform transform => (Transform)components[0];
+
+        public GameObject gameObject => this;
+
+        public string tag { get; set; } = "Untagged";
+
+        public int layer { get; set; }
+
+        public bool activeSelf => m_ActiveSelf;
+
+        public bool activeInHierarchy => m_ActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+
+        public bool CompareTag(string t) => tag == t;
+
+        public void SetActive(bool value)
+        {
+            if (m_ActiveSelf == value) return;
+            bool wasActive = activeInHierarchy;
+            m_ActiveSelf = value;
+            if (wasActive != activeInHierarchy) Engine.OnActiveChanged(this, !wasActive);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type type)
+        {
+            if (type == typeof(Transform) || type == typeof(RectTransform)) return transform;
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.gameObject = this;
+            components.Add(c);
+            if (placeholder) Engine.FillPlaceholderFields(c);
+            Engine.OnComponentAdded(c);
+            return c;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+
+        public Component GetComponent(Type type)
+        {
+            var found = components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
+            if (found == null && placeholder && Engine.CanAddPlaceholder(type)) found = AddComponent(type);
+            return found;
+        }
+
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
+            return component != null;
+        }
+
+        public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
+
+        public T GetComponentInChildren<T>(bool includeInactive = false) =>
+            (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+
+        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        {
+            var found = Engine.Descendants(this, includeInactive).SelectMany(g => g.components)
+                .FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
+            if (found == null && placeholder && Engine.CanAddPlaceholder(type)) found = AddComponent(type);
+            return found;
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
+            Engine.Descendants(this, includeInactive).SelectMany(g => g.components)
+                .Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
+
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var c = t.gameObject.components.FirstOrDefault(x => x is T && !x.destroyed);
+                if (c != null) return (T)(object)c;
+            }
+            return default;
+        }
+
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            foreach (var c in components.OfType<MonoBehaviour>().ToArray())
+            {
+                Engine.Call(c, methodName, value);
+            }
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name.Contains('/'))
+            {
+                var parts = name.TrimStart('/').Split('/', 2);
+                var root = Engine.AllGameObjects().FirstOrDefault(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy);
+                var t = root?.transform.Find(parts[1]);
+                return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+            }
+            return Engine.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+
+        public static GameObject FindWithTag(string tag) =>
+            Engine.AllGameObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+    }
+
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+
+        public Transform transform => gameObject.transform;
+
+        public override string name
+        {
+            get => gameObject.name;
+            set => gameObject.name = value;
+        }
+
+        public string tag
+        {
+            get => gameObject.tag;
+            set => gameObject.tag = value;
+        }
+
+        public bool CompareTag(string t) => gameObject.CompareTag(t);
+
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+
+        public Component GetComponent(Type type) => gameObject.GetComponent(type);
+
+        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
+
+        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
+
+        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
+
+        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
+            gameObject.SendMessage(methodName, value, options);
+    }
+
+    public class Behaviour : Component
+    {
+        private bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get => m_Enabled;
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                Engine.OnEnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled => m_Enabled && gameObject.activeInHierarchy && !destroyed;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken;
+        internal bool started;
+        internal bool onEnableCalled;
+
+        public bool useGUILayout { get; set; }
+
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+
+        public Coroutine StartCoroutine(string methodName) =>
+            Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, methodName, null));
+
+        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
+
+        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
+
+        public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
+
+        public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1f);
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
+            Engine.Invoke(this, methodName, time, repeatRate);
+
+        public void CancelInvoke() => Engine.CancelInvoke(this, null);
+
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
+
+        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
+
+        public static void print(object message) => Debug.Log(message);
+    }
+}

@@ -1,0 +1,215 @@
+/*
+ * Stand-in for Unity's rendering, animation and physics types: plain holders of what the project
+ * sets and reads. Nothing is drawn, animated or simulated.
+ */
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        /// <summary>The first active, enabled camera tagged MainCamera.</summary>
+        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
+
+        public RenderTexture targetTexture { get; set; }
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+        public float fieldOfView { get; set; } = 60f;
+
+        /// <summary>Without a renderer there is no projection: the world point's x and y.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 position) => position - transform.position;
+    }
+
+    public class Canvas : Behaviour
+    {
+        public bool overrideSorting { get; set; }
+        public int sortingOrder { get; set; }
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+    }
+
+    public class Shader : Object
+    {
+    }
+
+    public class Material : Object
+    {
+        public Material()
+        {
+        }
+
+        public Material(Material source)
+        {
+            color = source.color;
+        }
+
+        public Color color { get; set; } = Color.white;
+
+        public void SetColor(string name, Color value) => color = value;
+    }
+
+    public class Renderer : Component
+    {
+        private Material m_Material;
+
+        public bool enabled { get; set; } = true;
+
+        /// <summary>Reading gives this renderer its own copy of the shared material, as in Unity.</summary>
+        public Material material
+        {
+            get
+            {
+                m_Material = m_Material == null ? new Material() : m_Owned ? m_Material : new Material(m_Material);
+                m_Owned = true;
+                return m_Material;
+            }
+            set
+            {
+                m_Material = value;
+                m_Owned = false;
+            }
+        }
+
+        private bool m_Owned;
+
+        public Material sharedMaterial
+        {
+            get => m_Material;
+            set => material = value;
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class Texture : Object
+    {
+        public int width { get; protected set; }
+        public int height { get; protected set; }
+    }
+
+    public enum RenderTextureFormat
+    {
+        ARGB32 = 0
+    }
+
+    public class RenderTexture : Texture
+    {
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
+        {
+        }
+    }
+
+    public class Sprite : Object
+    {
+    }
+
+    public class ParticleSystem : Component
+    {
+        public struct MainModule
+        {
+            public float duration { get; set; }
+            public MinMaxCurve startSpeed { get; set; }
+            public MinMaxCurve startLifetime { get; set; }
+        }
+
+        public struct EmissionModule
+        {
+            public MinMaxCurve rateOverTime { get; set; }
+        }
+
+        public struct MinMaxCurve
+        {
+            public float constant;
+
+            public static implicit operator MinMaxCurve(float value) => new MinMaxCurve { constant = value };
+        }
+
+        public MainModule main => new MainModule();
+        public EmissionModule emission => new EmissionModule();
+        public bool isPlaying { get; private set; }
+
+        public void Play() => isPlaying = true;
+
+        public void Stop() => isPlaying = false;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public float normalizedTime { get; set; }
+
+        public bool IsName(string name) => false;
+    }
+
+    public class Animator : Behaviour
+    {
+        private readonly System.Collections.Generic.Dictionary<string, object> m_Parameters =
+            new System.Collections.Generic.Dictionary<string, object>();
+
+        public void SetBool(string name, bool value) => m_Parameters[name] = value;
+
+        public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && (bool)v;
+
+        public void SetTrigger(string name) => m_Parameters[name] = true;
+
+        public void Play(string stateName)
+        {
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
+    }
+
+    public class Light : Behaviour
+    {
+        public float intensity { get; set; } = 1f;
+    }
+
+    [Serializable]
+    public class Keyframe
+    {
+        public float time;
+        public float value;
+    }
+
+    /// <summary>A curve without keys evaluates to the identity; with keys, linearly between them.</summary>
+    [Serializable]
+    public class AnimationCurve
+    {
+        public Keyframe[] keys = new Keyframe[0];
+
+        public float Evaluate(float time)
+        {
+            if (keys.Length == 0) return time;
+            if (time <= keys[0].time) return keys[0].value;
+            for (int i = 1; i < keys.Length; i++)
+            {
+                if (time <= keys[i].time)
+                {
+                    var a = keys[i - 1];
+                    var b = keys[i];
+                    return Mathf.Lerp(a.value, b.value, (time - a.time) / (b.time - a.time));
+                }
+            }
+            return keys[keys.Length - 1].value;
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Transform transform { get; set; }
+        public Vector3 point { get; set; }
+    }
+}

@@ -1,0 +1,210 @@
+/*
+ * Stand-in for Unity's runtime services: Time (a fixed step per frame of the stand-in's player
+ * loop), Screen (1080x1920), Application, Debug (writes to standard output), PlayerPrefs (kept in
+ * one JSON file), Resources.Load (placeholder prefabs), and the script attributes and interfaces
+ * that the project's code carries.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float timeScale { get; set; } = 1f;
+        public static float time { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float realtimeSinceStartup => unscaledTime;
+        public static int frameCount { get; private set; }
+
+        internal static void Advance(float step)
+        {
+            frameCount++;
+            unscaledDeltaTime = step;
+            deltaTime = step * timeScale;
+            unscaledTime += step;
+            time += deltaTime;
+        }
+
+        internal static void Reset()
+        {
+            time = unscaledTime = deltaTime = unscaledDeltaTime = 0f;
+            frameCount = 0;
+            timeScale = 1f;
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width => 1080;
+        public static int height => 1920;
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        IPhonePlayer = 8,
+        Android = 11
+    }
+
+    public static class Application
+    {
+        public static bool isEditor => false;
+        public static bool isPlaying => true;
+
+        /// <summary>The project's ads and billing paths are the Android ones.</summary>
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+    }
+
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
+    }
+
+    public static class Debug
+    {
+        private static void Write(LogType type, object message)
+        {
+            Console.WriteLine(type == LogType.Log ? message?.ToString() : $"[{type}] {message}");
+        }
+
+        public static void Log(object message) => Write(LogType.Log, message);
+        public static void Log(object message, Object context) => Write(LogType.Log, message);
+        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
+        public static void LogWarning(object message) => Write(LogType.Warning, message);
+        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
+        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
+        public static void LogError(object message) => Write(LogType.Error, message);
+        public static void LogError(object message, Object context) => Write(LogType.Error, message);
+        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
+        public static void LogException(Exception exception) => Write(LogType.Exception, exception);
+    }
+
+    /// <summary>
+    /// Kept in PlayerPrefs.json in the folder named by the environment variable RESTAURANT_PREFS_DIR
+    /// (default: the working folder); written by Save.
+    /// </summary>
+    public static class PlayerPrefs
+    {
+        private static Dictionary<string, object> s_Values;
+
+        private static string FilePath =>
+            Path.Combine(Environment.GetEnvironmentVariable("RESTAURANT_PREFS_DIR") ?? Directory.GetCurrentDirectory(), "PlayerPrefs.json");
+
+        private static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (s_Values != null) return s_Values;
+                s_Values = File.Exists(FilePath)
+                    ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath))
+                    : new Dictionary<string, object>();
+                return s_Values;
+            }
+        }
+
+        internal static void Reload() => s_Values = null;
+
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+        public static void DeleteKey(string key) => Values.Remove(key);
+        public static void DeleteAll() => Values.Clear();
+        public static void SetInt(string key, int value) => Values[key] = (long)value;
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is long l ? (int)l : defaultValue;
+        public static void SetFloat(string key, float value) => Values[key] = (double)value;
+        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && v is double d ? (float)d : defaultValue;
+        public static void SetString(string key, string value) => Values[key] = value;
+        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+
+        public static void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values, Formatting.Indented));
+        }
+    }
+
+    public static class Resources
+    {
+        /// <summary>A placeholder prefab (not in the scene) with what the host registered for the path.</summary>
+        public static Object Load(string path, Type systemTypeInstance) => Engine.CreatePlaceholder(path, false);
+
+        public static Object Load(string path) => Engine.CreatePlaceholder(path, false);
+    }
+
+    public interface ISerializationCallbackReceiver
+    {
+        void OnBeforeSerialize();
+        void OnAfterDeserialize();
+    }
+
+    public sealed class SerializeField : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HideInInspector : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class HeaderAttribute : Attribute
+    {
+        public HeaderAttribute(string header)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string tooltip)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class RangeAttribute : Attribute
+    {
+        public RangeAttribute(float min, float max)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenu : Attribute
+    {
+        public AddComponentMenu(string menuName)
+        {
+        }
+
+        public AddComponentMenu(string menuName, int order)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public RequireComponent(Type requiredComponent)
+        {
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class DisallowMultipleComponent : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteAlways : Attribute
+    {
+    }
+}
