@@ -4,6 +4,7 @@
 using TalteNor.Components;
 using Restaurant;
 using Restaurant.Game;
+using Restaurant.Sound;
 
 public class SceneButtonEntrance : SceneButton
 {

@@ -88,4 +88,9 @@ public class UGui : UIFormLogic
     {
 
     }
+
+    public virtual void CloseUI()
+    {
+        UI.CloseUIForm(UIForm);
+    }
 }

@@ -24,7 +24,7 @@ public class UIManager : MonoBehaviour
             if (UI_Shadow.inst != null&& UI_Shadow.inst.Available) return false;
               
             // The last form in the loaded array is treated as the top one.
-            forms[forms.Length - 1].Logic.CloseUI();
+            ((UGui)forms[forms.Length - 1].Logic).CloseUI();
             return true;
         }
         else

@@ -4,6 +4,7 @@
 using UnityEngine;
 using DG.Tweening;
 using Restaurant;
+using Restaurant.Sound;
 
 [AddComponentMenu("UI/UIBtnSound")]
 public class UISound : MonoBehaviour

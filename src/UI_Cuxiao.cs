@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Restaurant.Game;
-using Restaurant.Constant;
+using static Restaurant.Constant;
 
 /// <summary>
 /// 促销

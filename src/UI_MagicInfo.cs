@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using TMPro;
-using DarkTonic.MasterAudio;
 using Restaurant.Game;
 
 public class UI_MagicInfo : UI_MagicInfoComponent

@@ -4,7 +4,6 @@ using GameFramework.Event;
 using GameFramework.Resource;
 using GameFramework.Sound;
 using TalteNor.Components;
-using TalteNor.MyUI;
 using Newtonsoft.Json;
 using Restaurant;
 using Restaurant.Game;
@@ -14,7 +13,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityGameFramework.Runtime;
-using Lorsatro.Safes;
 using static Restaurant.Game.ShopGame;
 
 public class UI_Main : UI_MainComponent, IGameMainUI

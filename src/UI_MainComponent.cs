@@ -7,19 +7,11 @@ using GameFramework.ObjectPool;
 using GameFramework.Event;
 using DG.Tweening;
 using Restaurant;
-using Restaurant.Tutorial;
 using static Restaurant.Game.MortgageManager;
-using Restaurant.Event;
-using Restaurant.Event.NFTExchange;
-using Restaurant.UGUI;
 using Restaurant.Game;
-using UnityGameFramework.Runtime.Extension;
-using Restaurant.RuntimeData;
-using Restaurant.Constant;
-using LitJson;
+using static Restaurant.Constant;
 using GameFramework.Fsm;
 using UnityEngine.Networking;
-using Restaurant.RuntimeData.Music;
 
 public class UI_MainComponent : UGui
 {

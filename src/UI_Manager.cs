@@ -6,15 +6,9 @@ using UnityGameFramework.Runtime;
 using GameFramework.Resource;
 using GameFramework.ObjectPool;
 using Restaurant;
-using Restaurant.Constant;
-using Restaurant.Event;
-using Restaurant.RuntimeData;
+using static Restaurant.Constant;
 using DG.Tweening;
-using UnityGameFramework.Runtime.Extension;
-using Restaurant.Event.NFTExchange;
 using GameFramework.Fsm;
-using Restaurant.Event.Guide;
-using Restaurant.Tutorial;
 
 public class UI_Manager : UI_ManagerComponent
 {

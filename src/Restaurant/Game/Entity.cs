@@ -1,4 +1,4 @@
-using IslandMap;
+using static Restaurant.Game.IslandMap;
 using UnityGameFramework.Runtime;
 
 namespace Restaurant.Game

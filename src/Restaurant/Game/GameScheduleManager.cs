@@ -5,12 +5,6 @@ using System.Linq;
 namespace Restaurant.Game
 {
 
-    public interface ISchedule
-    {
-        bool IsEnabled();
-        void CheckSchedule();
-    }
-
     public class ScheduleManager
     {
 

@@ -6,11 +6,11 @@ namespace Restaurant.Game
 {
     public class ProfitIncreaser
     {
-        public void AddIncreaser(IProfitIncreaserCompoment increaser)
+        public void AddIncreaser(IIslandProfitAddition increaser)
         {
             compoments.Add(increaser);
         }
 
-        List<IProfitIncreaserCompoment> compoments = new List<IProfitIncreaserCompoment>();
+        List<IIslandProfitAddition> compoments = new List<IIslandProfitAddition>();
     }
 }

@@ -5,6 +5,7 @@ using UnityGameFramework.Runtime;
 using TMPro;
 using UnityEngine;
 using Log = UnityGameFramework.Runtime.Log;
+using Restaurant.Sound;
 
 namespace Restaurant.Game
 {

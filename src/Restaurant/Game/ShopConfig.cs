@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using UGFExtensions.Json;
 using Newtonsoft.Json.Serialization;
 using UnityEngine.Serialization;
 

@@ -7,10 +7,6 @@ using DG.Tweening;
 using GameFramework.Event;
 using GameFramework.Fsm;
 using Restaurant.Guide;
-using Restaurant.Hometown;
-using Restaurant.Mini;
-using Restaurant.Zone;
-using Stores;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -427,7 +423,7 @@ namespace Restaurant.Game
                     if (!m_AvailableButtons.Contains(component))
                         return;
                 }
-                if (touchCamera.ControlState == TouchCamera.State.FocusShop)
+                if (touchCamera.ControlState == TouchCamera.TouchCameraControlState.FocusShop)
                 {
                     return;
                 }

@@ -10,6 +10,7 @@ using UnityEngine;
 using GameFramework.Fsm;
 using GameFramework.Event;
 using GameFramework.DataTable;
+using Restaurant.Sound;
 using UnityGameFramework.Runtime;
 using Restaurant.Game;
 

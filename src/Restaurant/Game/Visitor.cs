@@ -1,11 +1,12 @@
 using GameFramework;
 using GameFramework.Event;
 using GameFramework.Fsm;
-using IslandMap;
+using static Restaurant.Game.IslandMap;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityGameFramework.Runtime;
+using Restaurant.Sound;
 
 namespace Restaurant.Game
 {

@@ -1,4 +1,4 @@
-using IslandMap;
+using static Restaurant.Game.IslandMap;
 
 namespace Restaurant.Game
 {

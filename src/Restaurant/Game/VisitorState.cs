@@ -1,7 +1,7 @@
 using DG.Tweening;
 using GameFramework.Event;
 using GameFramework.Fsm;
-using IslandMap;
+using static Restaurant.Game.IslandMap;
 using System.Collections.Generic;
 using UnityEngine;
 namespace Restaurant.Game

@@ -9,7 +9,7 @@
 using System.Collections;
 using DG.Tweening;
 using Restaurant.Game;
-using Restaurant.Game.ShopGame;
+using static Restaurant.Game.ShopGame;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -10,7 +10,7 @@ using System.Collections;
 using DG.Tweening;
 using UnityEngine;
 using Restaurant.Game;
-using Restaurant.Game.ShopGame;
+using static Restaurant.Game.ShopGame;
 
 namespace Restaurant.Guide
 {

@@ -51,7 +51,7 @@ namespace Restaurant.Guide
             var dialog = uiGuide.GetDialog();
             while(m_SolicitVisitorCount < SolicitVisitorCount)
             {
-                dialog.SetText(GetSolicitGuideText()).Show(position: UIGuideDialog.Position.Top);
+                dialog.SetText(GetSolicitGuideText()).Show(pos: UIGuideDialog.Position.Top);
                 yield return new WaitForSeconds(0.5f);
             }
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Restaurant.QuestSystem;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityGameFramework.Runtime;

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using DG.Tweening.Core.Enums;
 using TalteNor.Time;
-using Restaurant.QuestSystem;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

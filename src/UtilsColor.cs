@@ -1,0 +1,14 @@
+/*
+ * Turns a hex colour string without '#', RRGGBB or RRGGBBAA, into a Color.
+ */
+using System.Globalization;
+using UnityEngine;
+
+public static class UtilsColor
+{
+    public static Color GetColor(string hex)
+    {
+        byte Channel(int i) => byte.Parse(hex.Substring(i * 2, 2), NumberStyles.HexNumber);
+        return new Color32(Channel(0), Channel(1), Channel(2), hex.Length >= 8 ? Channel(3) : (byte)255);
+    }
+}
