@@ -157,11 +157,8 @@ namespace UnityGameFramework.Runtime
 
             GameObject instance = Engine.CreateAsset(entityAssetName);
             Entity entity = instance.AddComponent<Entity>();
+            // On an asset instance GetComponent adds the logic when the prefab does not carry it.
             EntityLogic logic = (EntityLogic)instance.GetComponent(entityLogicType);
-            if (logic == null)
-            {
-                logic = (EntityLogic)instance.AddComponent(entityLogicType);
-            }
 
             entity.Id = entityId;
             entity.Logic = logic;

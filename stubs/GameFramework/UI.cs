@@ -133,11 +133,8 @@ namespace UnityGameFramework.Runtime
             instance.transform.SetParent(uiGroup.Helper.transform);
             UIForm uiForm = instance.AddComponent<UIForm>();
             Type logicType = GameEntry.FindType(Path.GetFileNameWithoutExtension(uiFormAssetName));
+            // On an asset instance GetComponent adds the logic when the prefab does not carry it.
             UIFormLogic logic = (UIFormLogic)instance.GetComponent(logicType);
-            if (logic == null)
-            {
-                logic = (UIFormLogic)instance.AddComponent(logicType);
-            }
 
             uiForm.UIFormAssetName = uiFormAssetName;
             uiForm.Logic = logic;
