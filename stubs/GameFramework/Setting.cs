@@ -17,7 +17,7 @@ namespace UnityGameFramework.Runtime
             PlayerPrefs.SetInt(settingName, value ? 1 : 0);
         }
 
-        public int GetInt(string settingName, int defaultValue)
+        public int GetInt(string settingName, int defaultValue = 0)
         {
             return PlayerPrefs.GetInt(settingName, defaultValue);
         }
@@ -27,9 +27,9 @@ namespace UnityGameFramework.Runtime
             PlayerPrefs.SetInt(settingName, value);
         }
 
-        public string GetString(string settingName)
+        public string GetString(string settingName, string defaultValue = "")
         {
-            return PlayerPrefs.GetString(settingName);
+            return PlayerPrefs.GetString(settingName, defaultValue);
         }
 
         public void SetString(string settingName, string value)
