@@ -5,7 +5,6 @@
 using UnityEngine;
 using UnityGameFramework.Runtime;
 using GameFramework;
-using GameFramework.Localization;
 using Restaurant.Game;
 
 public static class LocalizationExtension

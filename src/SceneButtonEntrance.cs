@@ -5,6 +5,7 @@ using TalteNor.Components;
 using Restaurant;
 using Restaurant.Game;
 using Restaurant.Sound;
+using UnityGameFramework.Runtime;
 
 public class SceneButtonEntrance : SceneButton
 {

@@ -5,6 +5,7 @@
 using TalteNor.Components;
 using Restaurant.Game;
 using UnityEngine;
+using UnityGameFramework.Runtime;
 
 public class SceneButtonQueue : SceneButton
 {

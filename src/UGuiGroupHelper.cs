@@ -3,7 +3,6 @@
  * with sorting order DepthFactor times the group depth. Each group therefore owns a band of 10000
  * orders for its forms.
  */
-using GameFramework.ObjectPool;
 using GameFramework.Resource;
 using System;
 using UnityEngine;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameFramework.UI;
 using GameFramework.Resource;
 using UnityGameFramework.Runtime;
-using GameFramework.ObjectPool;
 using GameFramework.Event;
 using DG.Tweening;
 using Restaurant;

@@ -1,10 +1,8 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using GameFramework.UI;
 using UnityGameFramework.Runtime;
 using GameFramework.Resource;
-using GameFramework.ObjectPool;
 using Restaurant;
 using static Restaurant.Constant;
 using DG.Tweening;

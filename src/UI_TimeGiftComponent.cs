@@ -2,7 +2,6 @@
  * Looks up the gift form's texts, windows and platform groups by hierarchy path when the form is
  * initialised, so the derived UI_TimeGift can use them from its own OnInit onward.
  */
-using GameFramework.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@
  * Binds the idle-earnings form's texts, buttons, animation anchor and triple-reward window by
  * hierarchy path when the form initialises.
  */
-using GameFramework.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@
  * Binds the unlock form's message, the affordable and unaffordable unlock buttons and each
  * button's cost text by hierarchy path during form initialisation.
  */
-using GameFramework.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

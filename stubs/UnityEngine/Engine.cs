@@ -349,6 +349,9 @@ namespace UnityEngine
         internal static bool CanAddPlaceholder(Type type) =>
             typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !typeof(Transform).IsAssignableFrom(type);
 
+        private static bool IsEngineNamespace(string ns) =>
+            ns != null && (ns.StartsWith("UnityEngine") || ns == "TMPro" || ns.StartsWith("DG.Tweening"));
+
         /// <summary>Engine-typed inspector fields of a component on a placeholder get placeholders.</summary>
         internal static void FillPlaceholderFields(Component c)
         {
@@ -358,7 +361,8 @@ namespace UnityEngine
                 {
                     var ft = f.FieldType;
                     if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute))
-                        || ft.Assembly != typeof(Object).Assembly || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract
+                        || ft.Assembly != typeof(Object).Assembly || !IsEngineNamespace(ft.Namespace)
+                        || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract
                         || f.GetValue(c) is Object)
                     {
                         continue;

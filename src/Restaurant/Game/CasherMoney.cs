@@ -4,7 +4,6 @@
  */
 using GameFramework.DataTable;
 using UnityEngine;
-using GameFramework.Pool;
 using DG.Tweening;
 using Restaurant.Game;
 using TalteNor.Components;

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Linq.Expressions;
 
 using UnityEngine;
+using UnityGameFramework.Runtime;
 
 namespace Restaurant.Game
 {

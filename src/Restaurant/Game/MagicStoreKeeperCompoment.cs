@@ -7,7 +7,6 @@
 using GameFramework;
 using GameFramework.DataTable;
 using GameFramework.Event;
-using GameFramework.Localization;
 using GameFramework.Resource;
 using System.Collections.Generic;
 using UnityEngine;
