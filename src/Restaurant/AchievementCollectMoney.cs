@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using GameFramework;
 using Restaurant;
-using Restaurant.Game.ShopGame;
+using static Restaurant.Game.ShopGame;
 using UnityGameFramework.Runtime;
 
 namespace Restaurant

@@ -3,7 +3,7 @@ using System.CodeDom;
 using System.Collections.Generic;
 using GameFramework;
 using GameFramework.DataTable;
-using Restaurant.Game.ShopGame;
+using static Restaurant.Game.ShopGame;
 using UnityEngine;
 using UnityGameFramework.Runtime;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameFramework;
-using Restaurant.Game.ShopGame;
+using static Restaurant.Game.ShopGame;
 
 namespace Restaurant
 {
