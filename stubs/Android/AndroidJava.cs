@@ -1,6 +1,8 @@
-// Stands in for Unity's Android bridge (UnityEngine.AndroidJavaClass, AndroidJavaObject) and the
-// native activity behind it. The activity's PlayRewardVideo plays no video: after a video's time of
-// game time it answers as the native side does, UnitySendMessage to the scene's receiver object.
+/*
+ * Stands in for Unity's Android bridge (UnityEngine.AndroidJavaClass, AndroidJavaObject) and the
+ * native activity behind it. The activity's PlayRewardVideo plays no video: after a video's time of
+ * game time it answers as the native side does, UnitySendMessage to the scene's receiver object.
+ */
 using System;
 
 namespace UnityEngine

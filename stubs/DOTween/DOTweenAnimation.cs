@@ -1,6 +1,8 @@
-// Stands in for DOTween's inspector animation component (DG.Tweening.DOTweenAnimation). It animates
-// nothing visible; once started it runs for delay + duration of game time and then invokes
-// onComplete, so the callbacks a prefab wires to it run.
+/*
+ * Stands in for DOTween's inspector animation component (DG.Tweening.DOTweenAnimation). It animates
+ * nothing visible; once started it runs for delay + duration of game time and then invokes
+ * onComplete, so the callbacks a prefab wires to it run.
+ */
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,6 +1,8 @@
-// Stands in for DOTween's path plugin types (DG.Tweening.Plugins.Core.PathCore.Path,
-// DG.Tweening.Plugins.Options.PathOptions): a path from the start point through the waypoints,
-// straight or Catmull-Rom, travelled at constant speed.
+/*
+ * Stands in for DOTween's path plugin types (DG.Tweening.Plugins.Core.PathCore.Path,
+ * DG.Tweening.Plugins.Options.PathOptions): a path from the start point through the waypoints,
+ * straight or Catmull-Rom, travelled at constant speed.
+ */
 using System.Collections.Generic;
 using UnityEngine;
 

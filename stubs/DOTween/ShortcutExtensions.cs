@@ -1,6 +1,8 @@
-// Stands in for DOTween's shortcuts (DG.Tweening ShortcutExtensions and its UI module) on
-// Transform, Material and UI graphics. Start values are taken when a tween starts, after its delay;
-// rotations take the short way round.
+/*
+ * Stands in for DOTween's shortcuts (DG.Tweening ShortcutExtensions and its UI module) on
+ * Transform, Material and UI graphics. Start values are taken when a tween starts, after its delay;
+ * rotations take the short way round.
+ */
 using System;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Core.PathCore;

@@ -1,6 +1,8 @@
-// Stands in for DOTween (DG.Tweening): tweens, tweeners and sequences that advance with the
-// player loop (UnityEngine.Engine.Frame, Time.deltaTime), with delay, loops, callbacks and kill.
-// Every ease runs linear. As in DOTween's safe mode, a tween whose target was destroyed is killed.
+/*
+ * Stands in for DOTween (DG.Tweening): tweens, tweeners and sequences that advance with the
+ * player loop (UnityEngine.Engine.Frame, Time.deltaTime), with delay, loops, callbacks and kill.
+ * Every ease runs linear. As in DOTween's safe mode, a tween whose target was destroyed is killed.
+ */
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
@@ -210,8 +212,17 @@ namespace DG.Tweening
             return this;
         }
 
+        // A new loop starts over: the tweens go back to their start values, the latest first.
         internal override void OnLoopStart()
         {
+            for (int i = m_Items.Count - 1; i >= 0; i--)
+            {
+                var tween = m_Items[i].tween;
+                if (tween != null && tween.started)
+                {
+                    tween.Goto(0);
+                }
+            }
             m_Rendered = -1;
         }
 
@@ -228,7 +239,7 @@ namespace DG.Tweening
                     continue;
                 }
                 var local = Mathf.Clamp(t - start, 0, tween.FullDuration);
-                if (tween.active && (t >= start || tween.started) && (!tween.started || local != tween.position))
+                if (tween.active && t >= start && (!tween.started || local != tween.position))
                 {
                     tween.Goto(local);
                 }
@@ -263,12 +274,15 @@ namespace DG.Tweening
     {
         private static readonly List<Tween> s_Tweens = new List<Tween>();
 
+        static TweenManager()
+        {
+            Engine.Frame += Update;
+            Engine.Resetting += s_Tweens.Clear;
+        }
+
         internal static void Add(Tween t)
         {
             s_Tweens.Add(t);
-            // Subscribing anew each time keeps tweens running after the engine resets its hooks.
-            Engine.Frame -= Update;
-            Engine.Frame += Update;
         }
 
         internal static void Remove(Tween t)

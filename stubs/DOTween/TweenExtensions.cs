@@ -1,5 +1,7 @@
-// Stands in for DOTween's settings and control extensions (DG.Tweening TweenSettingsExtensions,
-// TweenExtensions): chained settings, callbacks, kill, play and waiting for completion.
+/*
+ * Stands in for DOTween's settings and control extensions (DG.Tweening TweenSettingsExtensions,
+ * TweenExtensions): chained settings, callbacks, kill, play and waiting for completion.
+ */
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Core.PathCore;
 using DG.Tweening.Plugins.Options;
@@ -70,6 +72,11 @@ namespace DG.Tweening
         public static void Kill(this Tween t, bool complete = false)
         {
             t.DoKill(complete);
+        }
+
+        public static bool IsComplete(this Tween t)
+        {
+            return t.complete;
         }
 
         public static T Play<T>(this T t) where T : Tween

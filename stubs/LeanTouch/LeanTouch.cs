@@ -1,6 +1,8 @@
-// Stands in for Lean Touch (Lean.Touch): the finger list, the gesture helpers, screen-to-world
-// depth conversion and the camera components. There is no touch screen: no finger is down unless a
-// caller adds one to LeanTouch.Fingers and sets its positions.
+/*
+ * Stands in for Lean Touch (Lean.Touch): the finger list, the gesture helpers, screen-to-world
+ * depth conversion and the camera components. There is no touch screen: no finger is down unless a
+ * caller adds one to LeanTouch.Fingers and sets its positions.
+ */
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -20,6 +22,11 @@ namespace Lean.Touch
     public static class LeanTouch
     {
         public static readonly List<LeanFinger> Fingers = new List<LeanFinger>();
+
+        static LeanTouch()
+        {
+            Engine.Resetting += Fingers.Clear;
+        }
 
         public static List<LeanFinger> GetFingers(bool ignoreIfStartedOverGui, bool ignoreIfOverGui, int requiredFingerCount = 0)
         {

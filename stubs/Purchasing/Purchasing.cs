@@ -1,6 +1,8 @@
-// Stands in for Unity IAP (UnityEngine.Purchasing). The store initializes with the products it is
-// given and answers every purchase unpaid (OnPurchaseFailed, UserCancelled); no money changes hands
-// and no receipt is made. Only tests may switch it to paid, through StandardPurchasingModule.AnswerPaid.
+/*
+ * Stands in for Unity IAP (UnityEngine.Purchasing). The store initializes with the products it is
+ * given and answers every purchase unpaid (OnPurchaseFailed, UserCancelled); no money changes hands
+ * and no receipt is made. Only tests may switch it to paid, through StandardPurchasingModule.AnswerPaid.
+ */
 using System;
 using System.Collections.Generic;
 
@@ -57,9 +59,15 @@ namespace UnityEngine.Purchasing
     public class StandardPurchasingModule
     {
         /// <summary>
-        /// False: every purchase is answered unpaid. Only tests set this, to check the paid path.
+        /// False: every purchase is answered unpaid. Only tests set this, to check the paid path;
+        /// Engine.Reset sets it back to false.
         /// </summary>
         public static bool AnswerPaid { get; set; }
+
+        static StandardPurchasingModule()
+        {
+            Engine.Resetting += () => AnswerPaid = false;
+        }
 
         public static StandardPurchasingModule Instance()
         {

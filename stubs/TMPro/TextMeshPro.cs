@@ -1,5 +1,7 @@
-// Stands in for TextMesh Pro's world-space text (TMPro.TextMeshPro): holds the text the code sets;
-// nothing is drawn.
+/*
+ * Stands in for TextMesh Pro's world-space text (TMPro.TextMeshPro): holds the text the code sets;
+ * nothing is drawn.
+ */
 using UnityEngine;
 
 namespace TMPro

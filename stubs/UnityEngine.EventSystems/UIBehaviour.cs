@@ -1,5 +1,7 @@
-// Stands in for Unity's UnityEngine.EventSystems.UIBehaviour: the base of the UI components, whose
-// enable hooks subclasses override.
+/*
+ * Stands in for Unity's UnityEngine.EventSystems.UIBehaviour: the base of the UI components, whose
+ * enable hooks subclasses override.
+ */
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour

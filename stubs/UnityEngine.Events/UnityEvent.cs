@@ -1,5 +1,7 @@
-// Stands in for Unity's UnityEngine.Events: UnityAction and UnityEvent with runtime listeners
-// (the inspector's persistent calls are wired by the example through AddListener).
+/*
+ * Stands in for Unity's UnityEngine.Events: UnityAction and UnityEvent with runtime listeners
+ * (the inspector's persistent calls are wired by the example through AddListener).
+ */
 using System.Collections.Generic;
 
 namespace UnityEngine.Events

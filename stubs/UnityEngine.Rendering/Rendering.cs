@@ -1,4 +1,6 @@
-// Stands in for the UnityEngine.Rendering enums a stencil mask passes to StencilMaterial.
+/*
+ * Stands in for the UnityEngine.Rendering enums a stencil mask passes to StencilMaterial.
+ */
 namespace UnityEngine.Rendering
 {
     public enum StencilOp

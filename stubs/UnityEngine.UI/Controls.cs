@@ -1,5 +1,7 @@
-// Stands in for Unity UI's controls and raycaster (UnityEngine.UI Button, Slider,
-// GraphicRaycaster): the values the code sets and the click event; input comes from the callers.
+/*
+ * Stands in for Unity UI's controls and raycaster (UnityEngine.UI Button, Slider,
+ * GraphicRaycaster): the values the code sets and the click event; input comes from the callers.
+ */
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 

@@ -1,5 +1,7 @@
-// Stands in for Unity UI's graphics (UnityEngine.UI Graphic, Image, RawImage, Text): plain holders
-// of what the code sets and reads; nothing is drawn.
+/*
+ * Stands in for Unity UI's graphics (UnityEngine.UI Graphic, Image, RawImage, Text): plain holders
+ * of what the code sets and reads; nothing is drawn.
+ */
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI

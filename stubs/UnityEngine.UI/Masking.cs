@@ -1,6 +1,8 @@
-// Stands in for the Unity UI pieces a custom mask uses: the raycast filter and material modifier
-// interfaces, MaskUtilities and StencilMaterial (UnityEngine.UI), CanvasRenderer and
-// RectTransformUtility (UnityEngine). Nothing is drawn, so stencil state changes no pixels.
+/*
+ * Stands in for the Unity UI pieces a custom mask uses: the raycast filter and material modifier
+ * interfaces, MaskUtilities and StencilMaterial (UnityEngine.UI), CanvasRenderer and
+ * RectTransformUtility (UnityEngine). Nothing is drawn, so stencil state changes no pixels.
+ */
 using System.Collections.Generic;
 using UnityEngine.Rendering;
 
