@@ -59,7 +59,7 @@ namespace Restaurant.Game
 
         public MortgageManagerData(int mortgageId = 1, int lv = 1)
         {
-            var cfg = new DRMortgageManager();
+            var cfg = GameEntry.DataTable.GetDataTable<DRMortgageManager>().GetDataRow(mortgageId);
             BaseAttribute = cfg;
             level = lv;
             UpdateLevelAttribute();
@@ -199,7 +199,7 @@ namespace Restaurant.Game
         public void OnAfterDeserialize()
         {
             if (level <= 0) level = 1;
-            BaseAttribute = new DRMortgageManager();
+            BaseAttribute = GameEntry.DataTable.GetDataTable<DRMortgageManager>().GetDataRow(1);
             UpdateLevelAttribute();
 
             if (m_TurboTimeTicks > 0)
