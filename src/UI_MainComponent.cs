@@ -9,7 +9,6 @@ using static Restaurant.Game.MortgageManager;
 using Restaurant.Game;
 using static Restaurant.Constant;
 using GameFramework.Fsm;
-using UnityEngine.Networking;
 
 public class UI_MainComponent : UGui
 {

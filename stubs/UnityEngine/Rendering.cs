@@ -17,14 +17,49 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
 
-        /// <summary>Without a renderer there is no projection: the world point's x and y.</summary>
-        public Vector3 WorldToScreenPoint(Vector3 position) => position - transform.position;
+        /// <summary>The height of the view, in world units, at a depth in front of the camera.</summary>
+        private float ViewHeight(float depth) =>
+            orthographic ? 2 * orthographicSize : 2 * depth * Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad);
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float scale = ViewHeight(position.z) / Screen.height;
+            var local = new Vector3((position.x - Screen.width * 0.5f) * scale, (position.y - Screen.height * 0.5f) * scale, position.z);
+            return transform.position + transform.rotation * local;
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float scale = ViewHeight(local.z) / Screen.height;
+            return scale == 0 ? new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, local.z)
+                : new Vector3(local.x / scale + Screen.width * 0.5f, local.y / scale + Screen.height * 0.5f, local.z);
+        }
     }
 
     public class Canvas : Behaviour
     {
         public bool overrideSorting { get; set; }
         public int sortingOrder { get; set; }
+        public Camera worldCamera { get; set; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public float pitch { get; set; } = 1f;
+    }
+
+    /// <summary>The built-in layers, then each new name takes the next free user layer.</summary>
+    public static class LayerMask
+    {
+        private static readonly System.Collections.Generic.List<string> s_Layers =
+            new System.Collections.Generic.List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+
+        public static int NameToLayer(string layerName)
+        {
+            if (!s_Layers.Contains(layerName)) s_Layers.Add(layerName);
+            return s_Layers.IndexOf(layerName);
+        }
     }
 
     public class CanvasGroup : Behaviour
@@ -111,6 +146,8 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
         {
         }
+
+        public bool Create() => true;
     }
 
     public class Sprite : Object

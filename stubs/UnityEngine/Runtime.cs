@@ -137,6 +137,17 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance) => Engine.CreatePlaceholder(path, false);
 
         public static Object Load(string path) => Engine.CreatePlaceholder(path, false);
+
+        /// <summary>A prefab's component, or a blank asset of any other type.</summary>
+        public static T Load<T>(string path) where T : Object
+        {
+            if (typeof(T) != typeof(GameObject) && !typeof(Component).IsAssignableFrom(typeof(T)))
+            {
+                return (T)Activator.CreateInstance(typeof(T), true);
+            }
+            var go = Engine.CreatePlaceholder(path, false);
+            return go as T ?? (T)go.GetComponent(typeof(T));
+        }
     }
 
     public interface ISerializationCallbackReceiver

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Newtonsoft.Json.Serialization;
-using UnityEngine.Serialization;
 
 namespace Restaurant.Game
 {

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.Core.Enums;
 using TalteNor.Time;
 using System;
 using System.Collections.Generic;
