@@ -146,7 +146,7 @@ namespace UnityEngine
                 return (T)Activator.CreateInstance(typeof(T), true);
             }
             var go = Engine.CreatePlaceholder(path, false);
-            return go as T ?? (T)go.GetComponent(typeof(T));
+            return go as T ?? go.GetComponent(typeof(T)) as T;
         }
     }
 
