@@ -2,8 +2,10 @@
 // and the Procedure component that runs them as one state machine. Written from the callers in src/, not from the
 // framework's source.
 using System;
+using System.Collections;
 using GameFramework.Fsm;
 using GameFramework.Procedure;
+using UnityEngine;
 
 namespace GameFramework.Procedure
 {
@@ -19,16 +21,18 @@ namespace GameFramework.Procedure
 namespace UnityGameFramework.Runtime
 {
     /// <summary>
-    /// The launch scene sets the procedure type names (full or short); the entrance procedure starts in Start,
-    /// after every component has registered itself in Awake.
+    /// The launch scene sets the procedure type names (full or short); the entrance procedure starts at the
+    /// end of the first frame.
     /// </summary>
     public sealed class ProcedureComponent : GameFrameworkComponent, IProcedureManager
     {
         public string[] AvailableProcedureTypeNames;
         public string EntranceProcedureTypeName;
 
-        private void Start()
+        /// <summary>Waits for the end of the first frame, so that every component's Start has run.</summary>
+        private IEnumerator Start()
         {
+            yield return new WaitForEndOfFrame();
             ProcedureBase[] procedures = new ProcedureBase[AvailableProcedureTypeNames.Length];
             for (int i = 0; i < procedures.Length; i++)
             {

@@ -349,32 +349,53 @@ namespace UnityEngine
         internal static bool CanAddPlaceholder(Type type) =>
             typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !typeof(Transform).IsAssignableFrom(type);
 
-        private static bool IsEngineNamespace(string ns) =>
-            ns != null && (ns.StartsWith("UnityEngine") || ns == "TMPro" || ns.StartsWith("DG.Tweening"));
-
-        /// <summary>Engine-typed inspector fields of a component on a placeholder get placeholders.</summary>
+        /// <summary>
+        /// Engine-typed inspector fields of a component on a placeholder get placeholders, arrays and
+        /// lists of them are left empty, and strings and [Serializable] classes get default values, as
+        /// Unity's serializer gives them.
+        /// </summary>
         internal static void FillPlaceholderFields(Component c)
         {
             for (var type = c.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
             {
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    var ft = f.FieldType;
                     if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute))
-                        || ft.Assembly != typeof(Object).Assembly || !IsEngineNamespace(ft.Namespace)
-                        || !typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract
-                        || f.GetValue(c) is Object)
+                        || f.GetValue(c) != null)
                     {
                         continue;
                     }
-                    object value;
-                    if (ft == typeof(GameObject)) value = CreatePlaceholderChild(c.transform, f.Name);
-                    else if (typeof(Component).IsAssignableFrom(ft)) value = CreatePlaceholderChild(c.transform, f.Name).GetComponent(ft);
-                    else value = Activator.CreateInstance(ft, true);
-                    f.SetValue(c, value);
+                    var ft = f.FieldType;
+                    if (ft.IsArray && IsEngineObjectType(ft.GetElementType()))
+                    {
+                        f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    }
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsEngineObjectType(ft.GetGenericArguments()[0]))
+                    {
+                        f.SetValue(c, Activator.CreateInstance(ft));
+                    }
+                    else if (ft == typeof(string))
+                    {
+                        f.SetValue(c, "");
+                    }
+                    else if (ft.IsClass && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false)
+                             && !typeof(Object).IsAssignableFrom(ft) && !ft.Assembly.GetName().Name.StartsWith("System"))
+                    {
+                        f.SetValue(c, JsonUtility.Create(ft));
+                    }
+                    else if (IsEngineObjectType(ft) && !ft.IsAbstract)
+                    {
+                        f.SetValue(c, ft == typeof(GameObject) ? CreatePlaceholderChild(c.transform, f.Name)
+                            : typeof(Component).IsAssignableFrom(ft) ? CreatePlaceholderChild(c.transform, f.Name).GetComponent(ft)
+                            : Activator.CreateInstance(ft, true));
+                    }
                 }
             }
         }
+
+        private static bool IsEngineObjectType(Type t) =>
+            t.Assembly == typeof(Object).Assembly && typeof(Object).IsAssignableFrom(t) && t.Namespace != null
+            && (t.Namespace.StartsWith("UnityEngine") || t.Namespace == "TMPro" || t.Namespace.StartsWith("DG.Tweening"));
 
         #endregion
 

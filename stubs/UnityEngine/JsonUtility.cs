@@ -35,6 +35,8 @@ namespace UnityEngine
         public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
             JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
 
+        internal static object Create(Type type) => UnityContractResolver.Create(type);
+
         private class UnityContractResolver : DefaultContractResolver
         {
             private static bool IsSerializableType(Type t)
@@ -67,7 +69,7 @@ namespace UnityEngine
             }
 
             /// <summary>A parameterless or all-optional constructor runs, so field initializers apply.</summary>
-            internal static object Create(Type type)
+            public static object Create(Type type)
             {
                 if (type.IsValueType) return Activator.CreateInstance(type);
                 var ctor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
@@ -118,7 +120,7 @@ namespace UnityEngine
                 var t = m_Field.FieldType;
                 if (t == typeof(string)) return "";
                 if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-                return t.IsAbstract ? null : UnityContractResolver.Create(t);
+                return t.IsAbstract ? null : Create(t);
             }
         }
     }

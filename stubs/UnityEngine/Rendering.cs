@@ -137,6 +137,10 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
+        private RenderTexture()
+        {
+        }
+
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
