@@ -15,7 +15,7 @@ using Restaurant.Guide;
 using UnityEngine;
 using UnityGameFramework.Runtime;
 
-public static class Scenes
+public static partial class Scenes
 {
     private static readonly string[] ShopPrefabs =
     {

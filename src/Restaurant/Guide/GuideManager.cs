@@ -25,7 +25,7 @@ namespace Restaurant.Guide
 
         private Dictionary<int, Type> stepGuider;
 
-        private const int MaxStep = 8;
+        private const int MaxStep = 7;
 
         public bool Guiding => m_CurrentGuide && !m_CurrentGuide.Finished;
 
