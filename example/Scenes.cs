@@ -12,6 +12,7 @@ using DG.Tweening;
 using Restaurant;
 using Restaurant.Game;
 using Restaurant.Guide;
+using TalteNor.Components;
 using UnityEngine;
 using UnityGameFramework.Runtime;
 
@@ -137,7 +138,9 @@ public static partial class Scenes
             var guide = go.AddComponent<UI_Guide>();
             SetField(guide, "m_Dialog", go.transform.Find("Dialog").gameObject.AddComponent<UIGuideDialog>());
             SetField(guide, "m_Pointer", go.transform.Find("Pointer").gameObject.AddComponent<UIGuidePointer>());
-            SetField(guide, "m_Mask", go.transform.Find("Mask").gameObject.AddComponent<UIGuideMask>());
+            var mask = go.transform.Find("Mask").gameObject.AddComponent<UIGuideMask>();
+            SetField(mask, "m_HoleMask", mask.gameObject.AddComponent<HoleMask>());
+            SetField(guide, "m_Mask", mask);
         });
 
         Engine.RegisterAsset("Assets/GameMain/UI/UI_Loading/Resources/UI_Loading.prefab", go =>
@@ -148,6 +151,9 @@ public static partial class Scenes
             background.onComplete.AddListener(loading.CompleteBG);
             go.transform.Find("SafeArea/Shadow").gameObject.AddComponent<DOTweenAnimation>().onComplete.AddListener(loading.CompleteShadow);
         });
+
+        RegisterGuidePrefabs();
+        RegisterSoundPrefabs();
     }
 
     /// <summary>Sets an inspector field, as the prefab's serialized values do.</summary>
