@@ -239,7 +239,7 @@ public class UI_TimeGift : UI_TimeGiftComponent
         // whichever way the purchase ends; any earlier shadow is closed first so two are not
         // stacked.
         GameEntry.UI.OpenUIForm("Assets/GameMain/UI/UI_Shadow/Resources/UI_Shadow.prefab", "DefaultGroup");
-        GameEntry.Purchaser.BuyProduct(2, OnTimeCallback);
+        GameEntry.Purchaser.BuyProduct((int)dataDto.type, OnTimeCallback);
     }
 
     private void OnTimeCallback(Restaurant.PurchaserComponent.PurchaserResult rst)

@@ -60,7 +60,7 @@ namespace Restaurant
 
         private string getProductId(DRPurchaser purchaser)
         {
-            return "";
+            return purchaser.appleProductId;
         }
         public void BuyProduct(int purchaserId, Action<PurchaserResult> callback)
         {

@@ -1,7 +1,8 @@
 /*
  * Stands in for Unity IAP (UnityEngine.Purchasing). The store initializes with the products it is
- * given and answers every purchase unpaid (OnPurchaseFailed, UserCancelled); no money changes hands
- * and no receipt is made. Only tests may switch it to paid, through StandardPurchasingModule.AnswerPaid.
+ * given and, a second of game time after its purchase dialog opens, answers every purchase unpaid
+ * (OnPurchaseFailed, UserCancelled); no money changes hands and no receipt is made. Only tests may
+ * switch it to paid, through StandardPurchasingModule.AnswerPaid.
  */
 using System;
 using System.Collections.Generic;
@@ -157,6 +158,8 @@ namespace UnityEngine.Purchasing
 
         private class Store : IStoreController, IExtensionProvider
         {
+            private const float PurchaseDialogSeconds = 1f;
+
             private readonly IStoreListener m_Listener;
 
             public ProductCollection products { get; }
@@ -167,16 +170,20 @@ namespace UnityEngine.Purchasing
                 this.products = products;
             }
 
+            // The store answers after its purchase dialog, never within the call.
             public void InitiatePurchase(Product product)
             {
-                if (StandardPurchasingModule.AnswerPaid)
+                Engine.After(PurchaseDialogSeconds, () =>
                 {
-                    m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
-                }
-                else
-                {
-                    m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
-                }
+                    if (StandardPurchasingModule.AnswerPaid)
+                    {
+                        m_Listener.ProcessPurchase(new PurchaseEventArgs(product));
+                    }
+                    else
+                    {
+                        m_Listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
+                    }
+                });
             }
 
             // This store has no platform extensions.

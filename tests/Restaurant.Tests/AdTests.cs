@@ -1,0 +1,38 @@
+using Restaurant;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 23: reward ads, from PlayRewardVideo to the caller's reward.</summary>
+public class AdTests
+{
+    [Fact]
+    public void ARewardVideoAnswersThroughTheScenesReceiverAfterTheVideo()
+    {
+        GameBoot.NewGame();
+        bool? finished = null;
+
+        GameEntry.Advertisement.PlayRewardVideo(complete => finished = complete);
+        Engine.Run(2f);
+        Assert.True(GameEntry.Advertisement.Playing);
+        Assert.Null(finished);
+
+        Engine.Run(2f);
+        Assert.True(finished);
+        Assert.False(GameEntry.Advertisement.Playing);
+    }
+
+    [Fact]
+    public void TheTurboAdGivesTheShipFiveMinutesOfTurbo()
+    {
+        var game = GameBoot.NewGame();
+        UI_Main.inst.OpenChaojijingjiren();
+        Engine.Step();
+        Assert.False(game.Manager.turbo);
+
+        UI_Manager.inst.JingliVideo();
+        Engine.Run(4f);
+
+        Assert.True(game.Manager.turbo);
+        Assert.InRange(game.Manager.Data.turboLeftTime.TotalMinutes, 4.9, 5.0);
+    }
+}
