@@ -148,6 +148,7 @@ public static partial class Scenes
             background.onComplete.AddListener(loading.CompleteBG);
             go.transform.Find("SafeArea/Shadow").gameObject.AddComponent<DOTweenAnimation>().onComplete.AddListener(loading.CompleteShadow);
         });
+        RegisterMagicPrefabs();
     }
 
     /// <summary>Sets an inspector field, as the prefab's serialized values do.</summary>

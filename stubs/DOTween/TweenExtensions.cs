@@ -69,9 +69,10 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
+        // As DOTween's safe mode, a null tween is ignored.
         public static void Kill(this Tween t, bool complete = false)
         {
-            t.DoKill(complete);
+            t?.DoKill(complete);
         }
 
         public static bool IsComplete(this Tween t)

@@ -679,9 +679,9 @@ namespace Restaurant.Game
                 return false;
             if (data.UpgradeCost > this.Reputation)
                 return false;
+            Reputation -= data.UpgradeCost;
             if (data.Upgrade())
             {
-                Reputation -= data.UpgradeCost;
                 return true;
             }
             return false;
