@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using Restaurant;
 using Restaurant.Game;
 using UnityEngine;
 using Xunit;
@@ -17,6 +19,8 @@ public static class GameBoot
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("RESTAURANT_PREFS_DIR", dir);
         Engine.Reset();
+        // The store lives in a static field of PurchaserComponent, which outlives Engine.Reset; a fresh process has none.
+        typeof(PurchaserComponent).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     /// <summary>Starts the game with the tutorial done (unless told otherwise) and runs until it plays.</summary>

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Restaurant;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -7,12 +6,6 @@ using Xunit;
 /// <summary>Jobs 15 and 16: paid packs go to the store; only ProcessPurchase grants them.</summary>
 public class StoreTests
 {
-    // The store lives in a static field of PurchaserComponent, which outlives Engine.Reset; a fresh start has none.
-    public StoreTests()
-    {
-        typeof(PurchaserComponent).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
-
     [Fact]
     public void AnUnpaidRookiePackGrantsNothingAndClosesTheShadow()
     {
