@@ -151,7 +151,7 @@ public static partial class Scenes
             background.onComplete.AddListener(loading.CompleteBG);
             go.transform.Find("SafeArea/Shadow").gameObject.AddComponent<DOTweenAnimation>().onComplete.AddListener(loading.CompleteShadow);
         });
-
+        RegisterMagicPrefabs();
         RegisterGuidePrefabs();
         RegisterSoundPrefabs();
     }
