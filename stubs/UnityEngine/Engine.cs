@@ -66,8 +66,6 @@ namespace UnityEngine
             return go;
         }
 
-        public static bool IsPlaceholder(GameObject go) => go.placeholder;
-
         public static void After(float seconds, Action action) =>
             s_Invokes.Add(new InvokeCall { action = action, time = Time.time + seconds, repeat = -1 });
 
@@ -420,7 +418,7 @@ namespace UnityEngine
             try
             {
                 var result = m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (result is IEnumerator routine && (name == "Start" || name == "OnEnable" || name == "Awake")) StartCoroutine(mb, routine);
+                if (result is IEnumerator routine && name == "Start") StartCoroutine(mb, routine);
                 return result;
             }
             catch (TargetInvocationException e)

@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
 
-        public int GetInstanceID() => m_InstanceId;
-
         private static bool IsNull(Object o) => o is null || o.destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -53,33 +51,9 @@ namespace UnityEngine
             else Engine.DestroyDeferred(obj);
         }
 
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Engine.Clone(original, parent);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            Instantiate(original, position, rotation, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            var clone = (T)Engine.Clone(original, parent);
-            var t = clone is GameObject go ? go.transform : (clone as Component)?.transform;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return clone;
-        }
 
         public static Object Instantiate(Object original) => Engine.Clone(original, null);
 
@@ -102,17 +76,8 @@ namespace UnityEngine
         internal bool inScene;
         private bool m_ActiveSelf = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var type in components) AddComponent(type);
         }
 
         internal GameObject(string name, bool register)
@@ -168,14 +133,6 @@ namespace UnityEngine
             return found;
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
-            return component != null;
-        }
-
-        public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
-
         public T GetComponentInChildren<T>(bool includeInactive = false) =>
             (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 
@@ -191,17 +148,7 @@ namespace UnityEngine
             Engine.Descendants(this, includeInactive).SelectMany(g => g.components)
                 .Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.components.FirstOrDefault(x => x is T && !x.destroyed);
-                if (c != null) return (T)(object)c;
-            }
-            return default;
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value = null)
         {
             foreach (var c in components.OfType<MonoBehaviour>().ToArray())
             {
@@ -220,15 +167,6 @@ namespace UnityEngine
             }
             return Engine.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-
-        public static GameObject FindWithTag(string tag) =>
-            Engine.AllGameObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
     }
 
     public class Component : Object
@@ -243,30 +181,16 @@ namespace UnityEngine
             set => gameObject.name = value;
         }
 
-        public string tag
-        {
-            get => gameObject.tag;
-            set => gameObject.tag = value;
-        }
-
         public bool CompareTag(string t) => gameObject.CompareTag(t);
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
 
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
-
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            gameObject.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -292,8 +216,6 @@ namespace UnityEngine
         internal bool awoken;
         internal bool started;
         internal bool onEnableCalled;
-
-        public bool useGUILayout { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 

@@ -62,17 +62,6 @@ namespace UnityEngine
         }
     }
 
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-    }
-
-    public class Shader : Object
-    {
-    }
-
     public class Material : Object
     {
         public Material()
@@ -85,8 +74,6 @@ namespace UnityEngine
         }
 
         public Color color { get; set; } = Color.white;
-
-        public void SetColor(string name, Color value) => color = value;
     }
 
     public class Renderer : Component
@@ -112,12 +99,6 @@ namespace UnityEngine
         }
 
         private bool m_Owned;
-
-        public Material sharedMaterial
-        {
-            get => m_Material;
-            set => material = value;
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -126,8 +107,6 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
     }
 
     public enum RenderTextureFormat
@@ -143,8 +122,6 @@ namespace UnityEngine
 
         public RenderTexture(int width, int height, int depth)
         {
-            this.width = width;
-            this.height = height;
         }
 
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
@@ -184,15 +161,11 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
 
         public void Play() => isPlaying = true;
-
-        public void Stop() => isPlaying = false;
     }
 
     public struct AnimatorStateInfo
     {
         public float normalizedTime { get; set; }
-
-        public bool IsName(string name) => false;
     }
 
     public class Animator : Behaviour
@@ -203,8 +176,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => m_Parameters[name] = value;
 
         public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && (bool)v;
-
-        public void SetTrigger(string name) => m_Parameters[name] = true;
 
         public void Play(string stateName)
         {
@@ -218,34 +189,11 @@ namespace UnityEngine
         public float intensity { get; set; } = 1f;
     }
 
-    [Serializable]
-    public class Keyframe
-    {
-        public float time;
-        public float value;
-    }
-
-    /// <summary>A curve without keys evaluates to the identity; with keys, linearly between them.</summary>
+    /// <summary>The curve an inspector would draw is a straight line here: time in, the same value out.</summary>
     [Serializable]
     public class AnimationCurve
     {
-        public Keyframe[] keys = new Keyframe[0];
-
-        public float Evaluate(float time)
-        {
-            if (keys.Length == 0) return time;
-            if (time <= keys[0].time) return keys[0].value;
-            for (int i = 1; i < keys.Length; i++)
-            {
-                if (time <= keys[i].time)
-                {
-                    var a = keys[i - 1];
-                    var b = keys[i];
-                    return Mathf.Lerp(a.value, b.value, (time - a.time) / (b.time - a.time));
-                }
-            }
-            return keys[keys.Length - 1].value;
-        }
+        public float Evaluate(float time) => time;
     }
 
     public struct RaycastHit

@@ -13,28 +13,22 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float timeScale { get; set; } = 1f;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
+        public static float unscaledDeltaTime => deltaTime;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
-            deltaTime = step * timeScale;
-            unscaledTime += step;
-            time += deltaTime;
+            deltaTime = step;
+            time += step;
         }
 
         internal static void Reset()
         {
-            time = unscaledTime = deltaTime = unscaledDeltaTime = 0f;
+            time = deltaTime = 0f;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 
@@ -78,14 +72,9 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
     }
 
@@ -114,13 +103,8 @@ namespace UnityEngine
 
         internal static void Reload() => s_Values = null;
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
         public static void SetInt(string key, int value) => Values[key] = (long)value;
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is long l ? (int)l : defaultValue;
-        public static void SetFloat(string key, float value) => Values[key] = (double)value;
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && v is double d ? (float)d : defaultValue;
         public static void SetString(string key, string value) => Values[key] = value;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 

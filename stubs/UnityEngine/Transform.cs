@@ -74,12 +74,6 @@ namespace UnityEngine
             set => rotation = Quaternion.Euler(value);
         }
 
-        public Vector3 localEulerAngles
-        {
-            get => localRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler(value);
-        }
-
         public Vector3 forward
         {
             get => rotation * Vector3.forward;
@@ -148,28 +142,6 @@ namespace UnityEngine
                 Engine.CreatePlaceholderChild(this, name + "_" + childCount);
             }
             return children[index];
-        }
-
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null) return;
-            m_Parent.children.Remove(this);
-            m_Parent.children.Insert(Mathf.Clamp(index, 0, m_Parent.children.Count), this);
-        }
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t.m_Parent)
-            {
-                if (t == p) return true;
-            }
-            return false;
         }
 
         public IEnumerator GetEnumerator() => children.Where(c => !c.destroyed).ToList().GetEnumerator();
