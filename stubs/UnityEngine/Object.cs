@@ -59,14 +59,8 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-
-        public static Object[] FindObjectsOfType(Type type) =>
-            Engine.AllComponents().Where(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy)
-                .Cast<Object>()
-                .Concat(type == typeof(GameObject) || type == typeof(Object)
-                    ? Engine.AllGameObjects().Where(g => g.activeInHierarchy) : Enumerable.Empty<Object>())
-                .ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.AllComponents().Where(c => c is T && c.gameObject.activeInHierarchy).Cast<T>().ToArray();
     }
 
     public sealed class GameObject : Object

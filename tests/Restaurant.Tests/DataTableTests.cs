@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Restaurant;
 using Restaurant.Game;
@@ -39,19 +38,12 @@ public class DataTableTests
     public void ASoundIsPlayedFromItsAudioRowAndAnUnknownIdPlaysNothing()
     {
         GameBoot.NewGame();
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try
+        var log = GameBoot.Log(() =>
         {
             Assert.NotNull(GameEntry.Sound.PlaySound((int)SoundExtension.Type.money));
             Assert.Null(GameEntry.Sound.PlaySound(99));
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        });
 
-        Assert.Contains("[Sound] Sound plays Assets/GameMain/Audio/money.mp3", output.ToString());
+        Assert.Contains("[Sound] Sound plays Assets/GameMain/Audio/money.mp3", log);
     }
 }

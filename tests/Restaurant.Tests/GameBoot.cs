@@ -40,6 +40,23 @@ public static class GameBoot
         return Start();
     }
 
+    /// <summary>What the game logs while act runs.</summary>
+    public static string Log(Action act)
+    {
+        var console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            act();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
     public static void RunUntil(Func<bool> condition, float maxSeconds = 60f)
     {
         float end = Time.time + maxSeconds;

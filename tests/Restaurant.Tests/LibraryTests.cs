@@ -35,19 +35,9 @@ public class LibraryTests
     public void MapTestLogsItsOnePath()
     {
         GameBoot.Reset();
-        var output = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            new GameObject("Map").AddComponent<Map>().test();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        var log = GameBoot.Log(() => new GameObject("Map").AddComponent<Map>().test());
 
-        string[] lines = output.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
+        string[] lines = log.Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
         Assert.Equal("path:19", lines[0]);
         Assert.Equal(new[] { "0,0", "0,9", "1,9", "9,9" }, new[] { lines[1], lines[10], lines[11], lines[19] });
     }

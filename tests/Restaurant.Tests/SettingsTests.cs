@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using GameFramework.Sound;
 using Restaurant;
 using Restaurant.Game;
@@ -20,23 +18,6 @@ public class SettingsTests
     }
 
     private static void Click(UI_Setting settings, string button) => settings.transform.Find(button).GetComponent<Button>().onClick.Invoke();
-
-    /// <summary>What the game logs while act runs.</summary>
-    private static string Log(Action act)
-    {
-        var console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
-    }
 
     [Fact]
     public void TheSwitchesMuteTheSoundGroupsAndTheNextStartKeepsThem()
@@ -59,7 +40,7 @@ public class SettingsTests
     [Fact]
     public void MusicAndEffectsPlayByTheirAudioRows()
     {
-        var log = Log(() =>
+        var log = GameBoot.Log(() =>
         {
             var game = GameBoot.NewGame();
             game.AddMoney(new Money(1000));
@@ -88,7 +69,7 @@ public class SettingsTests
         var game = GameBoot.NewGame();
         Click(OpenSettings(), "SafeArea/SoundOnOff");
 
-        var log = Log(() =>
+        var log = GameBoot.Log(() =>
         {
             Scenes.Tap(game.Entrance.transform);
             Engine.Run(10);
