@@ -11,6 +11,7 @@ namespace UnityGameFramework.Runtime
     public static class GameEntry
     {
         private static readonly List<GameFrameworkComponent> s_Components = new List<GameFrameworkComponent>();
+        private static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 
         /// <summary>
         /// The first live component of that type; components destroyed since (Engine.Reset) are dropped first.
@@ -28,12 +29,17 @@ namespace UnityGameFramework.Runtime
 
         /// <summary>
         /// A type of the loaded assemblies by its full name or its own name (procedures, UI form logics, UI group
-        /// helpers are named this way by the launch scene and the asset names).
+        /// helpers are named this way by the launch scene and the asset names), looked up once per name.
         /// </summary>
         internal static Type FindType(string typeName)
         {
-            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(assembly => assembly.GetTypes())
-                .First(type => type.FullName == typeName || type.Name == typeName);
+            if (!s_Types.TryGetValue(typeName, out Type found))
+            {
+                found = AppDomain.CurrentDomain.GetAssemblies().SelectMany(assembly => assembly.GetTypes())
+                    .First(type => type.FullName == typeName || type.Name == typeName);
+                s_Types.Add(typeName, found);
+            }
+            return found;
         }
     }
 
