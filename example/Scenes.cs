@@ -151,6 +151,14 @@ public static partial class Scenes
             background.onComplete.AddListener(loading.CompleteBG);
             go.transform.Find("SafeArea/Shadow").gameObject.AddComponent<DOTweenAnimation>().onComplete.AddListener(loading.CompleteShadow);
         });
+
+        // The task list's row template: claim, greyed and fetched buttons, and a star per stage.
+        Engine.RegisterAsset("Assets/GameMain/UI/UI_Task/Resources/UI_Task.prefab", go =>
+        {
+            var task = go.transform.Find("SafeArea/window/items/task");
+            foreach (var get in new[] { "get1", "get2", "get3" }) task.Find("get/" + get);
+            task.Find("star").GetChild(4);
+        });
         RegisterMagicPrefabs();
         RegisterGuidePrefabs();
         RegisterSoundPrefabs();

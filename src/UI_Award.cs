@@ -74,7 +74,6 @@ public class UI_Award : UI_AwardComponent
 					break;
 			}
 		}
-		UI_Main.inst.isOpenAward = true;
 		GameEntry.UI.CloseUIForm(UIForm);
 	}
 	/// <summary>
@@ -125,7 +124,6 @@ public class UI_Award : UI_AwardComponent
 				AddJintiao();
 				break;
 		}
-		UI_Main.inst.isOpenAward = true;
 		GameEntry.UI.CloseUIForm(UIForm);
 	}
 	#endregion

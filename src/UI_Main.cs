@@ -392,11 +392,11 @@ public class UI_Main : UI_MainComponent, IGameMainUI
     {
         if (uIType != UIType.UI_Main && CheckBtn)
         {
-            CheckBtn = false;
             if (uIType == UIType.UI_Shop && !UI_Shop.inst.canClose)
             {
                 return;
             }
+            CheckBtn = false;
             HideMainIcon(true);
             CloseUI();
 
@@ -410,11 +410,11 @@ public class UI_Main : UI_MainComponent, IGameMainUI
     {
         if (uIType != UIType.UI_Task && CheckBtn)
         {
-            CheckBtn = false;
             if (uIType == UIType.UI_Shop && !UI_Shop.inst.canClose)
             {
                 return;
             }
+            CheckBtn = false;
             if (uIType != UIType.UI_Main)
             {
                 CloseUI();
@@ -431,11 +431,11 @@ public class UI_Main : UI_MainComponent, IGameMainUI
     {
         if (uIType != UIType.UI_Card && CheckBtn)
         {
-            CheckBtn = false;
             if (uIType == UIType.UI_Shop && !UI_Shop.inst.canClose)
             {
                 return;
             }
+            CheckBtn = false;
             if (uIType != UIType.UI_Main)
             {
                 CloseUI();
@@ -457,11 +457,11 @@ public class UI_Main : UI_MainComponent, IGameMainUI
     {
         if (uIType != UIType.UI_Shop && CheckBtn)
         {
-            CheckBtn = false;
             if (uIType == UIType.UI_Shop && !UI_Shop.inst.canClose)
             {
                 return;
             }
+            CheckBtn = false;
             if (uIType != UIType.UI_Main)
             {
                 CloseUI();
@@ -478,11 +478,11 @@ public class UI_Main : UI_MainComponent, IGameMainUI
     {
         if (uIType != UIType.UI_Magic && CheckBtn)
         {
-            CheckBtn = false;
             if (uIType == UIType.UI_Shop && !UI_Shop.inst.canClose)
             {
                 return;
             }
+            CheckBtn = false;
             if (uIType != UIType.UI_Main)
             {
                 CloseUI();

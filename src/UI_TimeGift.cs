@@ -70,6 +70,7 @@ public class UI_TimeGift : UI_TimeGiftComponent
         {
             return GameEntry.Shop.NewUserDiscountTimeCounter;
         };
+        Text_Countdown.GetComponent<UITimeCountDown>().countDownCallBack = CloseUI;
     }
 
     protected override void OnOpen(object userData)

@@ -32,6 +32,18 @@ public class HudTests
         Engine.Run(0.3f);
         Assert.True(previous == null);
         Assert.Equal(UIType.UI_Main, main.CurrentTab);
+
+        // A tab tapped while the store's message window is open is refused and leaves the tabs working.
+        main.OpenShop();
+        Engine.Run(0.3f);
+        UI_Shop.inst.BuyMoney(101);
+        main.OpenTask();
+        Engine.Run(0.3f);
+        Assert.Equal(UIType.UI_Shop, main.CurrentTab);
+        UI_Shop.inst.CloseMoney();
+        main.OpenTask();
+        Engine.Run(0.3f);
+        Assert.Equal(UIType.UI_Task, main.CurrentTab);
     }
 
     [Fact]

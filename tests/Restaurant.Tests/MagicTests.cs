@@ -27,12 +27,14 @@ public class MagicTests
         var keeper = magic.magicList[0];
         var item = magic.list[0].gameObject;
         double price = game.GetShopByIndex(0).CommodityPrice.Value, capacity = game.Manager.Capacity.Value;
+        double collect = game.MortgageCollectSpeed.Value;
 
         magic.Unlock(item);
         Assert.Equal(1, keeper.Level);
         Assert.Equal(26, game.Reputation);
         Assert.True(game.GetShopByIndex(0).CommodityPrice.Value > price);
         Assert.True(game.Manager.Capacity.Value > capacity);
+        Assert.Equal(collect * game.Manager.Capacity.Value / capacity, game.MortgageCollectSpeed.Value, 6);
 
         magic.Upgrade(item);
         Assert.Equal(2, keeper.Level);

@@ -148,6 +148,10 @@ public class OfferTests
         Engine.Run(1.5f);
         Assert.Equal(UI_TimeGift.Type.Time1, UI_TimeGift.inst.dataDto.type);
         Assert.StartsWith("23h:5", UI_TimeGift.inst.Text_Countdown.GetComponent<UITimeCountDown>().text.text);
+
+        GameEntry.Shop.NewUserDiscountTimeCounter.SetInterval(TimeSpan.Zero); // the pack's day runs out
+        Engine.Run(1.1f);
+        Assert.True(UI_TimeGift.inst == null);
     }
 
     [Fact]
@@ -238,21 +242,24 @@ public class OfferTests
         var game = GameBoot.NewGame();
         var paid = Payments(game);
         double award = game.GetShopSumPrice().Value * 10;
+        var balloon = UI_Main.inst.RandomAward;
 
+        GameBoot.RunUntil(() => !UI_Main.inst.isCD); // the balloon flies
         UnityEngine.Random.InitState(0); // the draw is 73: the award form with cash
-        UI_Main.inst.OpenRandomAward(UI_Main.inst.RandomAward.transform);
+        UI_Main.inst.OpenRandomAward(balloon.transform);
         Engine.Step();
         UI_Award.inst.Close();
         Engine.Run(2);
         Assert.Contains(award, paid);
 
-        UnityEngine.Random.InitState(0);
-        UI_Main.inst.OpenRandomAward(UI_Main.inst.RandomAward.transform);
-        Engine.Step();
+        UnityEngine.Random.InitState(0); // a second tap on the same flight
+        UI_Main.inst.OpenRandomAward(balloon.transform);
+        Engine.Run(11); // the balloon's flight ends with the form open
         UI_Award.inst.AwardVideo();
         Engine.Run(5);
         Assert.Contains(award * 10, paid);
         Assert.True(UI_Award.inst == null);
+        GameBoot.RunUntil(() => !UI_Main.inst.isCD); // and the balloon comes again
     }
 
     [Fact]

@@ -88,7 +88,7 @@ public class ShopTests
         Assert.False(next.transform.Find("UnlockButton").gameObject.activeSelf);
         game.AddMoney(field.Data.UnlockCost);
         Engine.Run(1.1f);
-        double money = game.Money.Value;
+        double money = game.Money.Value, collect = game.MortgageCollectSpeed.Value;
 
         Scenes.Tap(field.GetComponentInChildren<SceneButtonUnlockMoney>());
 
@@ -96,6 +96,7 @@ public class ShopTests
         GameBoot.RunUntil(() => Object.FindObjectOfType<ShopBox>() != null);
         GameBoot.RunUntil(() => game.GetShopByIndex(1) != null);
         Assert.True(Object.FindObjectOfType<ShopBox>() == null);
+        Assert.Equal(collect / 2, game.MortgageCollectSpeed.Value, 6);
         GameBoot.RunUntil(() => game.GetShopByIndex(1).CasherMoney.Value > 0 && next.transform.Find("UnlockButton").gameObject.activeSelf);
     }
 

@@ -21,6 +21,10 @@ public class TaskTests
         Assert.True(task.Reached);
         Assert.Equal(UI_Task.inst.taskList.Count, UI_Task.inst.list.Count);
         Assert.True(UI_Main.inst.task_msg.activeSelf);
+        // Only a reached task shows its claim button; the next one, not yet reached, shows it greyed.
+        Assert.True(UI_Task.inst.list[0].Find("task/get/get1").gameObject.activeSelf);
+        Assert.False(UI_Task.inst.list[1].Find("task/get/get1").gameObject.activeSelf);
+        Assert.True(UI_Task.inst.list[1].Find("task/get/get2").gameObject.activeSelf);
 
         UI_Task.inst.CompleteTask(UI_Task.inst.list[0].gameObject);
         Engine.Run(2f);

@@ -388,6 +388,7 @@ namespace Restaurant.Game
                 this.magicStoreKeeperDataCollection.Update();
                 InvokeEvent(new PrestigeEventArgs(this, this.magicStoreKeeperDataCollection.TotalAddition));
                 UpdateShopProductSpeed();
+                UpdateCollectSpeed();
             }
         }
         private readonly  List<SceneButton> m_AvailableButtons = new List<SceneButton>();
@@ -613,6 +614,7 @@ namespace Restaurant.Game
             map.GetSceneQueueCompoment(index).SetEnable(true);
             shop.SetupMagicKeeperAddition(magicStoreKeeperDataCollection);
             UpdateShopProductSpeed();
+            UpdateCollectSpeed();
         }
         #endregion
 
