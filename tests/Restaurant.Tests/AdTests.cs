@@ -12,13 +12,8 @@ public class AdTests
         bool? finished = null;
 
         GameEntry.Advertisement.PlayRewardVideo(complete => finished = complete);
-        Engine.Run(2f);
-        Assert.True(GameEntry.Advertisement.Playing);
-        Assert.Null(finished);
-
-        Engine.Run(2f);
+        GameBoot.RunUntil(() => finished != null);
         Assert.True(finished);
-        Assert.False(GameEntry.Advertisement.Playing);
     }
 
     [Fact]

@@ -12,10 +12,13 @@ using Xunit;
 /// <summary>Boots the game the way the example does, on a fresh save folder.</summary>
 public static class GameBoot
 {
+    private static string s_SaveDir;
+
     /// <summary>A fresh engine and an empty save; what the test sets in PlayerPrefs next is the save the game starts from.</summary>
     public static void Reset()
     {
-        var dir = Path.Combine(Path.GetTempPath(), "restaurant-tests", Guid.NewGuid().ToString("N"));
+        if (s_SaveDir != null) Directory.Delete(s_SaveDir, true);
+        var dir = s_SaveDir = Path.Combine(Path.GetTempPath(), "restaurant-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("RESTAURANT_PREFS_DIR", dir);
         Engine.Reset();
@@ -38,6 +41,22 @@ public static class GameBoot
     {
         Reset();
         return Start();
+    }
+
+    /// <summary>A first start on an empty save: the envelope intro on the loading screen, then the island with the guide.</summary>
+    public static ShopGame NewSave()
+    {
+        Reset();
+        Scenes.Boot();
+        RunUntil(() => UI_Loading.inst != null && UI_Loading.inst.Available);
+        Assert.Equal(0, UI_Loading.inst.dto.isLoading);
+        RunUntil(() => Time.time > 5f);
+        UI_Loading.inst.OpenEnvelope();
+        RunUntil(() => Time.time > 9f);
+        Assert.True(UI_Main.inst == null); // the loading screen waits for the letter
+        UI_Loading.inst.OnGuideFinish();
+        RunUntil(() => UI_Main.inst != null && ShopGame.CurrentGame.State == ShopGame.GameState.Play);
+        return ShopGame.CurrentGame;
     }
 
     /// <summary>What the game logs while act runs.</summary>

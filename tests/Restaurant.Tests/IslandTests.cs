@@ -10,19 +10,7 @@ public class IslandTests
     [Fact]
     public void FirstStartPlaysTheEnvelopeIntroThenOpensTheIsland()
     {
-        GameBoot.Reset();
-        Scenes.Boot();
-        GameBoot.RunUntil(() => UI_Loading.inst != null && UI_Loading.inst.Available);
-        Assert.Equal(0, UI_Loading.inst.dto.isLoading);
-
-        GameBoot.RunUntil(() => Time.time > 5f);
-        UI_Loading.inst.OpenEnvelope();
-        GameBoot.RunUntil(() => Time.time > 9f);
-        Assert.True(UI_Main.inst == null);
-        UI_Loading.inst.OnGuideFinish();
-
-        GameBoot.RunUntil(() => UI_Main.inst != null && ShopGame.CurrentGame.State == ShopGame.GameState.Play);
-        var game = ShopGame.CurrentGame;
+        var game = GameBoot.NewSave();
         Assert.True(UI_Main.inst.Available);
         Assert.True(UI_Loading.inst == null);
         Assert.NotNull(game.Manager);

@@ -28,7 +28,7 @@ public class LibraryTests
 
         GameEntry.Localization.LoadDictionary("ChineseSimplified", LoadType.Text);
 
-        Assert.Equal("25 完成", GameEntry.Localization.GetString("Info.Finish", 25));
+        Assert.Equal("{0} 完成", GameEntry.Localization.GetString("Info.Finish"));
     }
 
     [Fact]

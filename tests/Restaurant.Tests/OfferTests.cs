@@ -117,6 +117,7 @@ public class OfferTests
         store.BuyJintiao(5);
         Engine.Run(3);
 
+        Assert.True(UI_Shadow.inst == null);
         Assert.True(store.fail.activeSelf);
         Assert.False(store.success.activeSelf);
         Assert.Equal(0, game.Coin.Value);

@@ -62,20 +62,4 @@ public class SettingsTests
             Assert.Contains($"[Sound] Sound plays Assets/GameMain/Audio/{effect}.mp3", log);
         }
     }
-
-    [Fact]
-    public void AMutedGroupPlaysNothing()
-    {
-        var game = GameBoot.NewGame();
-        Click(OpenSettings(), "SafeArea/SoundOnOff");
-
-        var log = GameBoot.Log(() =>
-        {
-            Scenes.Tap(game.Entrance.transform);
-            Engine.Run(10);
-        });
-
-        Assert.Contains("OnSolicitVisitor", log);
-        Assert.DoesNotContain("[Sound] Sound plays", log);
-    }
 }

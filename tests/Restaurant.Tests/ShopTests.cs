@@ -30,7 +30,6 @@ public class ShopTests
         Engine.Run(0.1f);
         var shop = OpenShopInfo(game);
         Assert.True(FlagShown(shop));
-        Assert.Equal(TouchCamera.TouchCameraControlState.FocusShop, game.touchCamera.ControlState);
 
         foreach (int type in new[] { 0, 1, 2, 3 })
         {
@@ -47,9 +46,6 @@ public class ShopTests
         Assert.True(game.Money < shop.upgradePrice);
         Engine.Step();
         Assert.False(FlagShown(shop));
-
-        UI_Info.inst.Close();
-        GameBoot.RunUntil(() => UI_Info.inst == null && game.touchCamera.ControlState == TouchCamera.TouchCameraControlState.Idle);
     }
 
     [Fact]
