@@ -120,7 +120,7 @@ namespace DG.Tweening
                 onComplete?.Invoke();
                 if (autoKill && sequence == null)
                 {
-                    DoKill(false);
+                    DoKill();
                 }
             }
         }
@@ -130,15 +130,11 @@ namespace DG.Tweening
             return loopType == LoopType.Yoyo && loop % 2 == 1 ? duration - t : t;
         }
 
-        internal void DoKill(bool complete)
+        internal void DoKill()
         {
             if (!active)
             {
                 return;
-            }
-            if (complete && loops >= 0)
-            {
-                Goto(FullDuration);
             }
             active = false;
             playing = false;
@@ -300,7 +296,7 @@ namespace DG.Tweening
                 }
                 if (t.TargetDestroyed)
                 {
-                    t.DoKill(false);
+                    t.DoKill();
                     continue;
                 }
                 t.Advance(Time.deltaTime);

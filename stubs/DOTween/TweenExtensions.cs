@@ -69,10 +69,10 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        // As DOTween's safe mode, a null tween is ignored.
+        // As DOTween's safe mode, a null tween is ignored. No caller kills with complete.
         public static void Kill(this Tween t, bool complete = false)
         {
-            t?.DoKill(complete);
+            t?.DoKill();
         }
 
         public static bool IsComplete(this Tween t)

@@ -11,7 +11,6 @@ namespace UnityGameFramework.Runtime
     public static class GameEntry
     {
         private static readonly List<GameFrameworkComponent> s_Components = new List<GameFrameworkComponent>();
-        private static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 
         /// <summary>
         /// The first live component of that type; components destroyed since (Engine.Reset) are dropped first.
@@ -29,17 +28,12 @@ namespace UnityGameFramework.Runtime
 
         /// <summary>
         /// A type of the loaded assemblies by its full name or its own name (procedures, UI form logics, UI group
-        /// helpers are named this way by the launch scene and the asset names), looked up once per name.
+        /// helpers are named this way by the launch scene and the asset names).
         /// </summary>
         internal static Type FindType(string typeName)
         {
-            if (!s_Types.TryGetValue(typeName, out Type found))
-            {
-                found = AppDomain.CurrentDomain.GetAssemblies().SelectMany(assembly => assembly.GetTypes())
-                    .First(type => type.FullName == typeName || type.Name == typeName);
-                s_Types.Add(typeName, found);
-            }
-            return found;
+            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(assembly => assembly.GetTypes())
+                .First(type => type.FullName == typeName || type.Name == typeName);
         }
     }
 

@@ -31,14 +31,9 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        public string GetString(string key, params object[] args)
+        public string GetString(string key)
         {
-            if (!m_Dictionary.TryGetValue(key, out string value))
-            {
-                return Utility.Text.Format("<NoKey>{0}", key);
-            }
-
-            return args.Length == 0 ? value : Utility.Text.Format(value, args);
+            return m_Dictionary.TryGetValue(key, out string value) ? value : Utility.Text.Format("<NoKey>{0}", key);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace UnityGameFramework.Runtime
                 return;
             }
 
-            GameEntry.GetComponent<EventComponent>().Fire(this, new LoadSceneSuccessEventArgs(sceneAssetName));
+            GameEntry.GetComponent<EventComponent>().Fire(this, new LoadSceneSuccessEventArgs());
         }
     }
 
@@ -25,13 +25,6 @@ namespace UnityGameFramework.Runtime
     {
         public static readonly int EventId = typeof(LoadSceneSuccessEventArgs).GetHashCode();
 
-        public LoadSceneSuccessEventArgs(string sceneAssetName)
-        {
-            SceneAssetName = sceneAssetName;
-        }
-
         public override int Id => EventId;
-
-        public string SceneAssetName { get; }
     }
 }

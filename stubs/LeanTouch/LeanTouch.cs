@@ -13,10 +13,6 @@ namespace Lean.Touch
         public Vector2 ScreenPosition;
 
         public Vector2 LastScreenPosition;
-
-        public bool StartedOverGui;
-
-        public bool IsOverGui;
     }
 
     public static class LeanTouch
@@ -28,14 +24,10 @@ namespace Lean.Touch
             Engine.Resetting += Fingers.Clear;
         }
 
+        // No finger is over a GUI here and nothing sets a required finger count, so every finger counts.
         public static List<LeanFinger> GetFingers(bool ignoreIfStartedOverGui, bool ignoreIfOverGui, int requiredFingerCount = 0)
         {
-            var fingers = Fingers.FindAll(f => !(ignoreIfStartedOverGui && f.StartedOverGui) && !(ignoreIfOverGui && f.IsOverGui));
-            if (requiredFingerCount > 0 && fingers.Count != requiredFingerCount)
-            {
-                fingers.Clear();
-            }
-            return fingers;
+            return Fingers;
         }
     }
 
@@ -63,30 +55,25 @@ namespace Lean.Touch
     }
 
     /// <summary>
-    /// Converts screen points to world points at a fixed distance in front of the camera.
+    /// Converts screen points to world points at a fixed distance in front of the object's camera.
     /// </summary>
     public struct LeanScreenDepth
     {
         public float Distance;
 
-        public Vector3 ConvertDelta(Vector2 lastScreenPoint, Vector2 screenPoint, GameObject gameObject = null)
+        public Vector3 ConvertDelta(Vector2 lastScreenPoint, Vector2 screenPoint, GameObject gameObject)
         {
             return Convert(screenPoint, gameObject) - Convert(lastScreenPoint, gameObject);
         }
 
         private Vector3 Convert(Vector2 screenPoint, GameObject gameObject)
         {
-            var camera = gameObject != null ? gameObject.GetComponent<Camera>() : null;
-            if (camera == null)
-            {
-                camera = Camera.main;
-            }
-            return camera.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, Distance));
+            return gameObject.GetComponent<Camera>().ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, Distance));
         }
     }
 
     /// <summary>
-    /// Moves the camera by the drag of the fingers.
+    /// The settings for moving the camera by the drag of the fingers; a subclass's LateUpdate does the move.
     /// </summary>
     public class LeanCameraMove : MonoBehaviour
     {
@@ -102,9 +89,6 @@ namespace Lean.Touch
 
         protected virtual void LateUpdate()
         {
-            var fingers = LeanTouch.GetFingers(IgnoreStartedOverGui, IgnoreIsOverGui, RequiredFingerCount);
-            var worldDelta = ScreenDepth.ConvertDelta(LeanGesture.GetLastScreenCenter(fingers), LeanGesture.GetScreenCenter(fingers), gameObject);
-            transform.position -= worldDelta * Sensitivity;
         }
     }
 

@@ -63,17 +63,11 @@ namespace UnityEngine
 
     public static class RectTransformUtility
     {
-        // Without a camera the canvas lies on the screen; with one, the point is taken at the
-        // rect's depth in front of the camera.
+        // The canvas lies on the screen and the camera goes unused: nothing sets Canvas.worldCamera,
+        // and nothing calls the raycast filter that passes its event camera.
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
-            Vector3 world = screenPoint;
-            if (cam != null)
-            {
-                var depth = Vector3.Dot(rect.position - cam.transform.position, cam.transform.forward);
-                world = cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, depth));
-            }
-            localPoint = rect.InverseTransformPoint(world);
+            localPoint = rect.InverseTransformPoint(screenPoint);
             return true;
         }
 

@@ -1,6 +1,6 @@
 /*
  * Stand-in for Unity's player: the player loop that sends the script messages (Awake, OnEnable,
- * Start, Update, LateUpdate, OnDisable, OnDestroy), runs coroutines, Invoke and deferred destroys,
+ * Start, Update, LateUpdate, OnDisable, OnDestroy), runs coroutines, InvokeRepeating and deferred destroys,
  * builds the scenes and prefab instances that the host registers, and applies the placeholder rules
  * for content that Unity would load from a scene or a prefab. Stand-in only; not part of Unity's API.
  */
@@ -411,20 +411,18 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a script message by name, as Unity does; an exception is logged, not thrown.</summary>
-        internal static object Call(MonoBehaviour mb, string name, object arg)
+        internal static void Call(MonoBehaviour mb, string name, object arg)
         {
             var m = FindMethod(mb.GetType(), name);
-            if (m == null) return null;
+            if (m == null) return;
             try
             {
                 var result = m.Invoke(mb, m.GetParameters().Length == 1 ? new[] { arg } : null);
                 if (result is IEnumerator routine && name == "Start") StartCoroutine(mb, routine);
-                return result;
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException);
-                return null;
             }
         }
 
@@ -535,9 +533,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, object routine)
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine)
         {
-            foreach (var c in s_Coroutines.Where(c => c.owner == owner && (c == routine || c.stack.Contains(routine))).ToArray()) Finish(c);
+            foreach (var c in s_Coroutines.Where(c => c.owner == owner && c == routine).ToArray()) Finish(c);
         }
 
         internal static void StopAllCoroutines(MonoBehaviour owner)
@@ -547,12 +545,6 @@ namespace UnityEngine
 
         internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat) =>
             s_Invokes.Add(new InvokeCall { owner = owner, method = method, time = Time.time + time, repeat = repeat });
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            s_Invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            s_Invokes.Any(i => i.owner == owner && i.method == method);
 
         private static void RunInvokes()
         {
@@ -612,17 +604,5 @@ namespace UnityEngine
         public void Reset()
         {
         }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting => !m_Predicate();
     }
 }

@@ -23,10 +23,8 @@ namespace UnityEngine
             ObjectCreationHandling = ObjectCreationHandling.Replace
         };
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-
-        public static string ToJson(object obj, bool prettyPrint) =>
-            obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
+        public static string ToJson(object obj) =>
+            obj == null ? "" : JsonConvert.SerializeObject(obj, Formatting.None, s_Settings);
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
 

@@ -44,11 +44,10 @@ namespace UnityEngine
 
         public override string ToString() => name + " (" + GetType().Name + ")";
 
-        public static void Destroy(Object obj, float t = 0f)
+        public static void Destroy(Object obj)
         {
             if (IsNull(obj)) return;
-            if (t > 0f) Engine.After(t, () => Engine.DestroyNow(obj));
-            else Engine.DestroyDeferred(obj);
+            Engine.DestroyDeferred(obj);
         }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
@@ -179,8 +178,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -213,25 +210,10 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
-        public Coroutine StartCoroutine(string methodName) =>
-            Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, methodName, null));
-
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
-
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
-
-        public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
-
-        public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1f);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.Invoke(this, methodName, time, repeatRate);
-
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
     }

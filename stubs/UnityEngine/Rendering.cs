@@ -13,13 +13,11 @@ namespace UnityEngine
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
         public RenderTexture targetTexture { get; set; }
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
 
         /// <summary>The height of the view, in world units, at a depth in front of the camera.</summary>
         private float ViewHeight(float depth) =>
-            orthographic ? 2 * orthographicSize : 2 * depth * Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            2 * depth * Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / Mathf.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad);
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
@@ -79,8 +77,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material m_Material;
-
-        public bool enabled { get; set; } = true;
 
         /// <summary>Reading gives this renderer its own copy of the shared material, as in Unity.</summary>
         public Material material
@@ -151,16 +147,15 @@ namespace UnityEngine
 
         public struct MinMaxCurve
         {
-            public float constant;
-
-            public static implicit operator MinMaxCurve(float value) => new MinMaxCurve { constant = value };
+            public static implicit operator MinMaxCurve(float value) => new MinMaxCurve();
         }
 
         public MainModule main => new MainModule();
         public EmissionModule emission => new EmissionModule();
-        public bool isPlaying { get; private set; }
 
-        public void Play() => isPlaying = true;
+        public void Play()
+        {
+        }
     }
 
     public struct AnimatorStateInfo
@@ -170,14 +165,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        private readonly System.Collections.Generic.Dictionary<string, object> m_Parameters =
-            new System.Collections.Generic.Dictionary<string, object>();
-
-        public void SetBool(string name, bool value) => m_Parameters[name] = value;
-
-        public bool GetBool(string name) => m_Parameters.TryGetValue(name, out var v) && (bool)v;
-
-        public void Play(string stateName)
+        public void SetBool(string name, bool value)
         {
         }
 
@@ -199,6 +187,5 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform { get; set; }
-        public Vector3 point { get; set; }
     }
 }

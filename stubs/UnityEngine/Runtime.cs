@@ -41,7 +41,6 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXPlayer = 1,
-        WindowsPlayer = 2,
         IPhonePlayer = 8,
         Android = 11
     }
@@ -49,7 +48,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isEditor => false;
-        public static bool isPlaying => true;
 
         /// <summary>The project's ads and billing paths are the Android ones.</summary>
         public static RuntimePlatform platform => RuntimePlatform.Android;
@@ -58,7 +56,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -120,8 +117,6 @@ namespace UnityEngine
         /// <summary>A placeholder prefab (not in the scene) with what the host registered for the path.</summary>
         public static Object Load(string path, Type systemTypeInstance) => Engine.CreatePlaceholder(path, false);
 
-        public static Object Load(string path) => Engine.CreatePlaceholder(path, false);
-
         /// <summary>A prefab's component, or a blank asset of any other type.</summary>
         public static T Load<T>(string path) where T : Object
         {
@@ -153,22 +148,6 @@ namespace UnityEngine
     public class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max)
         {
         }
     }

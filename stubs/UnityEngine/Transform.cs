@@ -24,8 +24,6 @@ namespace UnityEngine
             set => SetParent(value);
         }
 
-        public Transform root => m_Parent == null ? this : m_Parent.root;
-
         public int childCount
         {
             get
@@ -80,10 +78,6 @@ namespace UnityEngine
             set => rotation = Quaternion.LookRotation(value);
         }
 
-        public Vector3 up => rotation * Vector3.up;
-
-        public Vector3 right => rotation * Vector3.right;
-
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -93,12 +87,7 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
 
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.Self ? rotation * translation : translation;
-        }
+        public void Translate(Vector3 translation) => position += rotation * translation;
 
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 
@@ -108,10 +97,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;
         }
-
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-
-        public void LookAt(Transform target) => LookAt(target.position);
 
         public void LookAt(Vector3 worldPosition)
         {
