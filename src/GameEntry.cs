@@ -153,6 +153,7 @@ public class GameEntry : MonoBehaviour
     /// </summary>
     public static void SavePlayerData()
     {
+        if (playerData == null) return;
         var json = Utility.Json.ToJson(playerData);
         Debug.Log("--------SavePlayerData----------\n"+playerData.islands[1].money.Value+"\n" + json);
         PlayerPrefs.SetString("PlayerData",json);

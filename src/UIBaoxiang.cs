@@ -10,6 +10,7 @@ public class UIBaoxiang : MonoBehaviour
     public Animator ani;
     public AnimatorStateInfo info;
     public ParticleSystem particleSystem;
+    private Coroutine m_Delay;
 
     void Start()
     {
@@ -19,6 +20,7 @@ public class UIBaoxiang : MonoBehaviour
     public void Init(RawImage rawImage)
     {
         cam = this.GetComponent<Camera>();
+        if (rt != null) rt.Release();
         rt = new RenderTexture(1080, 1920, 24, RenderTextureFormat.ARGB32);
         rt.Create();
         cam.targetTexture = rt;
@@ -27,6 +29,7 @@ public class UIBaoxiang : MonoBehaviour
 
     public void SetBaoxiangOpen()
     {
+        if (m_Delay != null) StopCoroutine(m_Delay);
         this.transform.gameObject.SetActive(true);
         ani.SetBool("play", true);
     }
@@ -34,7 +37,7 @@ public class UIBaoxiang : MonoBehaviour
     public void SetBaoxiangIdle()
     {
         ani.SetBool("play", false);
-        StartCoroutine(Delay());
+        m_Delay = StartCoroutine(Delay());
     }
 
     public void PlayEff()
@@ -50,11 +53,17 @@ public class UIBaoxiang : MonoBehaviour
 
     public bool IsPlaying()
     {
+        info = ani.GetCurrentAnimatorStateInfo(0);
         if (info.normalizedTime >= 1.0f)
         {
             return true;
         }
 
         return false;
+    }
+
+    private void OnDestroy()
+    {
+        if (rt != null) rt.Release();
     }
 }

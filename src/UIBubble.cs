@@ -17,6 +17,7 @@ public class UIBubble : MonoBehaviour
     public void Init(RawImage rawImage1,RawImage rawImage2)
     {
         cam=GetComponent<Camera>();
+        if (rt != null) rt.Release();
         rt= new RenderTexture(1024,1024,24);
         rt.Create();
         cam.targetTexture=rt;
@@ -59,5 +60,10 @@ public class UIBubble : MonoBehaviour
         {
             particle.gameObject.SetActive(false);
         }
+    }
+
+    private void OnDestroy()
+    {
+        if (rt != null) rt.Release();
     }
 }

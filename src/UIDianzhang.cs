@@ -54,6 +54,7 @@ public class UIDianzhang : MonoBehaviour
     public void Init(RawImage rawImage)
     {
         cam = GetComponent<Camera>();
+        if (rt != null) rt.Release();
         rt = new RenderTexture(256, 256, 24, RenderTextureFormat.ARGB32);
         rt.Create();
         cam.targetTexture = rt;
@@ -82,5 +83,10 @@ public class UIDianzhang : MonoBehaviour
         CanRotatiion = true;
 
         yield return new WaitForFixedUpdate();
+    }
+
+    private void OnDestroy()
+    {
+        if (rt != null) rt.Release();
     }
 }

@@ -14,6 +14,7 @@ public class UIShining : MonoBehaviour
     public void Init(RawImage rawImage)
     {
         cam=GetComponent<Camera>();
+        if (rt != null) rt.Release();
         rt= new RenderTexture(1024,1024,24);
         rt.Create();
         cam.targetTexture=rt;
@@ -27,5 +28,10 @@ public class UIShining : MonoBehaviour
     public void SetIdle()
     {
         transform.GetChild(0).gameObject.SetActive(false);
+    }
+
+    private void OnDestroy()
+    {
+        if (rt != null) rt.Release();
     }
 }

@@ -8,6 +8,7 @@ public class UITimeCountDown:MonoBehaviour
     public UITimeCountDown.CallBack countDownCallBack;
     
     private Restaurant.IntervalCounter m_IntervalCounter;
+    private bool m_Reached;
 
     public Text text;
 
@@ -33,10 +34,12 @@ public class UITimeCountDown:MonoBehaviour
         {
             text.text = m_IntervalCounter.LeftTime.TimeFormat();
             
-            if(m_IntervalCounter.LeftTime.Ticks <= 0)
+            bool reached = m_IntervalCounter.LeftTime.Ticks <= 0;
+            if(reached && !m_Reached)
             {
-                countDownCallBack();
+                countDownCallBack?.Invoke();
             }
+            m_Reached = reached;
         }
     }
 

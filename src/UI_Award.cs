@@ -73,8 +73,8 @@ public class UI_Award : UI_AwardComponent
 					AddJintiao(4);
 					break;
 			}
+			GameEntry.UI.CloseUIForm(UIForm);
 		}
-		GameEntry.UI.CloseUIForm(UIForm);
 	}
 	/// <summary>
 	/// 关闭

@@ -185,7 +185,7 @@ public class UI_Card : UI_CardComponent
 		//获取金箱子
 		string _money = UnityGameFramework.Runtime.GameEntry.GetComponent<IslandComponent>().GetMoneyBoxById(dataDto.islandData.islandId);
 		money = new Money(_money != "" ? double.Parse(_money) : 7.5E+08);
-		UIContent.localPosition = new Vector3(UIContent.localPosition.x, 0, UIContent.localPosition.x);
+		UIContent.localPosition = new Vector3(UIContent.localPosition.x, 0, UIContent.localPosition.z);
 		Text_money.text = "X" + money.ToFormatString();
 		Text_unmoney.text = "X" + money.ToFormatString();
 

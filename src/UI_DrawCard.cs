@@ -255,17 +255,18 @@ public class UI_DrawCard : UI_DrawCardComponent
 
     public override void CloseUI()
     {
-        if (dataDto.IsFree)
+        if (!isGet && dataDto.IsFree)
         {
             GameEntry.Shop.FetchTreasureBox(dataDto.cards);
         }
-        else
+        else if (!isGet)
         {
             for (int i = 0; i < dataDto.cards.Length; i++)
             {
                 UnityGameFramework.Runtime.GameEntry.GetComponent<CardComponent>().AddCard(dataDto.cards[i].CardId, 1);
             }
         }
+        isGet = true;
 
         this.Eff_caidai.OnComplete();
         UI.CloseUIForm(this.UIForm);

@@ -44,7 +44,7 @@ public class UI_Magic : UI_MagicComponent
         dto = userData as UIMagicDto;
         magicList = GameEntry.MagicStoreKeeper.GetIslandMagicStoreKeeper(dto.game.IslandId);
         list = list.SetScrollViewData(magicList.ConvertAll(kp => kp.Id.ToString()), Content, items);
-        Content.localPosition = new Vector3(Content.localPosition.x, 0, Content.localPosition.x);
+        Content.localPosition = new Vector3(Content.localPosition.x, 0, Content.localPosition.z);
         InitMagic();
         if (lockNum == 0)
         {
@@ -183,7 +183,7 @@ public class UI_Magic : UI_MagicComponent
         if (int.TryParse(go.name, out id))
         {
             dto.game.UpgradeMagicStoreKeeper(id);
-
+            lockNum = -1;
             InitMagic();
             DouziFreshen();
         }

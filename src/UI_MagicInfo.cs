@@ -64,6 +64,7 @@ public class UI_MagicInfo : UI_MagicInfoComponent
         Text_now.text = "X" + dto.magic.Addition;
         Text_next.text = "X" + dto.magic.NextLevelAddition;
 
+        Text_infoName.text = dto.magic.Name;
         Text_infoShouyi.text = "X" + dto.magic.Addition;
         Icon_info.sprite = UILoadSprite.inst.GetSprite("icon_info" + dto.magic.Id);
         Text_food.text = dto.magic.FavoriteCommodity.Name;

@@ -265,6 +265,7 @@ public class UI_Main : UI_MainComponent, IGameMainUI
         CheckBtn = true;
         Text_money.text = dto.islandData.money.ToFormatString();
         Text_jintiao.text = dto.game.Coin.ToString();
+        oldJintiao = dto.game.Coin.Value;
         Text_speed.text = string.Format("{0}/s", dto.game.ProfitSpeed.ToFormatString());
     }
 

@@ -51,7 +51,7 @@ public class UI_Manager : UI_ManagerComponent
     protected override void OnUpdate(float elapseSeconds, float realElapseSeconds)
     {
         base.OnUpdate(elapseSeconds, realElapseSeconds);
-        if (dataDto.money > moneyNum)
+        if (dataDto.money >= moneyNum)
         {
             btn_upLevel.SetActive(true);
             btn_unUpLevel.SetActive(false);

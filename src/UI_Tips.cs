@@ -1,6 +1,7 @@
 /*
  * Shows how long the player was idle and what was earned, then pays out once and closes. A normal
- * close pays the base amount, a completed reward ad pays double, and spending 25 coin pays triple.
+ * close pays the base amount, a completed reward ad pays double (an unfinished one leaves the form
+ * open), and spending 25 coin pays triple.
  * Every path goes through AddMoney, which spawns money icons and hands the scaled profit to
  * UI_Main. The coin button that is shown depends on whether the player could afford 25 coin when
  * the form opened.
@@ -65,13 +66,13 @@ public class UI_Tips : UI_TipsComponent {
     GuajiTime.text = dataDto._time.TimeFormatGuaJi();
     money.GetComponent<Text>().text = dataDto._profit.ToFormatString();
     // Text_X3 shows triple the profit, which is the amount GuajiJintiao pays.
-    Text_X3.text = $"{(dataDto._profit * 3).ToFormatString()})";
+    Text_X3.text = $"{(dataDto._profit * 3).ToFormatString()}";
   }
 
   public void OpenJintiaoWindow()
   {
     UtilsGameObject.SetActive(window, true);
-    Text_X3.text = $"{(dataDto._profit * 3).ToFormatString()})";
+    Text_X3.text = $"{(dataDto._profit * 3).ToFormatString()}";
   }
 
   public void CloseJintiaoWindow()
@@ -89,10 +90,8 @@ public class UI_Tips : UI_TipsComponent {
     if(complete)
     {
       AddMoney(2);
+      GameEntry.UI.CloseUIForm(UIForm);
     }
-
-    // The form closes whether or not the ad finished, and an unfinished ad pays nothing.
-    GameEntry.UI.CloseUIForm(UIForm);
   }
 
   public void GuajiJintiao()

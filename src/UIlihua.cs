@@ -11,6 +11,7 @@ public class UIlihua : MonoBehaviour
     {
         cam = GetComponent<Camera>();
         cam.transform.position = new Vector3(id * 1000, id * 1000, 0);
+        if (rt != null) rt.Release();
         if (id == -1)
         {
             rt = new RenderTexture(500, 500, 24, RenderTextureFormat.ARGB32);
@@ -31,5 +32,10 @@ public class UIlihua : MonoBehaviour
     {
         this.transform.Find("OpenEffect").GetComponent<ParticleSystem>().Play();
 
+    }
+
+    private void OnDestroy()
+    {
+        if (rt != null) rt.Release();
     }
 }

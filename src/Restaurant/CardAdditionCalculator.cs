@@ -20,7 +20,7 @@ namespace Restaurant
             commodityAdditions.Clear();
             foreach (var card in cards.Values)
             {
-                if (card.Unlocked || card.EffectCommodityId > 0)
+                if (card.Unlocked && card.EffectCommodityId > 0)
                 {
                     if (commodityAdditions.TryGetValue(card.EffectCommodityId, out var v))
                     {

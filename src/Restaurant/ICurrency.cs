@@ -14,7 +14,6 @@ namespace Restaurant
         [UnityEngine.SerializeField]
         protected CurrencyType currencyType;
 
-        [UnityEngine.SerializeField]
         public CurrencyType Type => currencyType;
 
         [UnityEngine.SerializeField]
@@ -70,7 +69,7 @@ namespace Restaurant
 
         public override int CompareTo(object obj)
         {
-            return ((Currency<T>)obj).value.CompareTo(value);
+            return value.CompareTo(((Currency<T>)obj).value);
         }
     }
 }

@@ -118,7 +118,7 @@ namespace Restaurant
         /// </summary>
         public static implicit operator bool(Money money)
         {
-            return money == null;
+            return money != null;
         }
         
         public static implicit operator String (Money m)

@@ -60,7 +60,7 @@ namespace Restaurant
             }
             freeCoin.Reset();
             GameEntry.playerData.FreeCoinFecthTime = freeCoin.lastActionTime;
-            return freeCoin.reward;
+            return new Coin(freeCoin.reward.Value * multiple);
         }
         public void FetchTreasureBox(CardData[] cardDatas)
         {

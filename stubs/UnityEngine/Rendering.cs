@@ -125,6 +125,10 @@ namespace UnityEngine
         }
 
         public bool Create() => true;
+
+        public void Release()
+        {
+        }
     }
 
     public class Sprite : Object

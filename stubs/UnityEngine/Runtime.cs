@@ -135,6 +135,7 @@ namespace UnityEngine
         void OnAfterDeserialize();
     }
 
+    [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute
     {
     }

@@ -1,4 +1,5 @@
 using System.Linq;
+using Restaurant.Util;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +24,19 @@ public class CardTests
 
     private static int Copies() => GameEntry.Card.GetCardList().Sum(c => c.Level + c.num);
 
+    private static void TurnAllCards(UI_DrawCard draw)
+    {
+        GameBoot.RunUntil(() => draw.Tips.text != "", 5);
+        draw.Close();
+        GameBoot.RunUntil(() => draw.canTurn != null && draw.canTurn.All(t => t == 0), 5);
+        for (int i = 0; i < 3; i++) draw.OnTurnAround(i);
+    }
+
+    private class Weighted : IWeightRandomElement
+    {
+        public int Weight { get; set; }
+    }
+
     [Fact]
     public void TheFreeBoxDrawsThreeCardsThatAreKeptAndComeBackOnTheNextStart()
     {
@@ -32,10 +46,7 @@ public class CardTests
         var draw = OpenDraw(ui.OpenFreeBox);
         var ids = draw.dataDto.cards.Select(c => c.CardId).Distinct().ToArray();
 
-        GameBoot.RunUntil(() => draw.Tips.text != "", 5);
-        draw.Close();
-        GameBoot.RunUntil(() => draw.canTurn != null && draw.canTurn.All(t => t == 0), 5);
-        for (int i = 0; i < 3; i++) draw.OnTurnAround(i);
+        TurnAllCards(draw);
         GameBoot.RunUntil(() => UI_DrawCard.inst == null, 5);
 
         Assert.Equal(3, Copies());
@@ -56,7 +67,11 @@ public class CardTests
         game.Coin.Add(30);
         game.Money.Add(1e9);
 
-        OpenDraw(OpenCard().OpenJintiaoBox).CloseUI();
+        var draw = OpenDraw(OpenCard().OpenJintiaoBox);
+        TurnAllCards(draw);
+        GameBoot.RunUntil(() => draw.IsClose, 5);
+        draw.CloseUI(); // closed while the drawn cards fly away
+        Assert.Equal(3, Copies());
         Assert.Equal(5, game.Coin.Value);
         OpenDraw(OpenCard().OpenMoneyBox).CloseUI();
         Assert.Equal(2.5e8, game.Money.Value);
@@ -80,6 +95,14 @@ public class CardTests
 
         OpenDraw(ui.OpenFreeBox).CloseUI();
         Assert.Equal(0, Copies());
+    }
+
+    [Fact]
+    public void AWeightedDrawNeverPicksAnElementOfWeightZero()
+    {
+        var none = new Weighted { Weight = 0 };
+        var one = new Weighted { Weight = 1 };
+        Assert.All(RandomHelper.GetRandom(new[] { none, one }, 100), e => Assert.Same(one, e));
     }
 
     [Fact]

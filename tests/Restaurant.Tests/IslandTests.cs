@@ -1,6 +1,8 @@
 using System.Linq;
 using Restaurant;
 using Restaurant.Game;
+using TalteNor.Components;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -68,6 +70,13 @@ public class IslandTests
     public void TheShipBringsTheShopsCashHome()
     {
         var game = GameBoot.NewGame();
+        var shop = game.GetShopByIndex(0);
+        var till = shop.GetComponent<RollingMoney>();
+        till.ToValue(new Money(1000)); // the till rolls
+        till.SetValue(shop.CasherMoney); // and is set before the roll ends
+        Engine.Run(1f);
+        Assert.Equal(shop.CasherMoney.ToFormatString(), shop.GetComponentInChildren<TextMeshPro>().text);
+
         GameBoot.RunUntil(() => game.Manager.Money.Value > 0);
         double carried = game.Manager.Money.Value;
         GameBoot.RunUntil(() => game.Money.Value > 0);

@@ -10,6 +10,10 @@ public class MagicTests
         + "\"islandId\":1,\"reputation\":3,\"shopIndexs\":[0,1],\"shopsList\":[{\"index\":0,\"_shopConfigId\":1,\"level\":30},"
         + "{\"index\":1,\"_shopConfigId\":2,\"level\":5}]}]}";
 
+    // Keepers 1-3 levelled past 81 reputation; the locked keeper 4 costs 80.
+    private const string KeeperSave = "{\"coin\":{\"value\":0},\"islandList\":[{\"islandId\":1,\"reputation\":81,\"magicStoreKeepers\":["
+        + "{\"id\":1,\"level\":7},{\"id\":2,\"level\":5},{\"id\":3,\"level\":3}],\"shopIndexs\":[0],\"shopsList\":[{\"index\":0,\"_shopConfigId\":1}]}]}";
+
     private static UI_Magic OpenMagic()
     {
         UI_Main.inst.OpenMagic();
@@ -39,6 +43,7 @@ public class MagicTests
         magic.Upgrade(item);
         Assert.Equal(2, keeper.Level);
         Assert.Equal(20, game.Reputation);
+        Assert.True(magic.list[1].Find("dianzhang/lock/btn_UnLock").gameObject.activeSelf);
 
         magic.MagicInfo(item);
         GameBoot.RunUntil(() => UI_MagicInfo.inst != null && UI_MagicInfo.inst.Available);
@@ -68,6 +73,19 @@ public class MagicTests
         magic.Upgrade(item.gameObject);
         Assert.Equal(1, magic.magicList[0].Level);
         Assert.Equal(1, game.Reputation);
+
+        magic.Unlock(magic.list[1].gameObject);
+        Assert.False(magic.magicList[1].Unlocked);
+        Assert.Equal(1, game.Reputation);
+    }
+
+    [Fact]
+    public void TheRedDotShowsWhenOnlyTheLastLockedKeeperIsAffordable()
+    {
+        GameBoot.Reset();
+        PlayerPrefs.SetString("PlayerData", KeeperSave);
+        GameBoot.Start();
+        GameBoot.RunUntil(() => UI_Main.inst.magic_msg.activeSelf, 2);
     }
 
     [Fact]

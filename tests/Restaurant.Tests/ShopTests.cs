@@ -61,6 +61,7 @@ public class ShopTests
         UI_Info.inst.DoUpgradeCommodity();
         Assert.Equal(money - cost, game.Money.Value, 6);
         Assert.True(dish.Upgrading);
+        Assert.Equal(TimeSpan.FromSeconds(35), dish.UpgradeTime);
         dish.upgradeStartTime -= dish.UpgradeTime; // the research time passes on the clock
         Engine.Run(1.1f);
         Assert.False(dish.Upgrading);
@@ -131,6 +132,9 @@ public class ShopTests
         Assert.Equal(money - price, game.Money.Value, 6);
         Assert.True(ship.Capacity.Value > capacity && game.MortgageCollectSpeed.Value > speed);
         Assert.True(ship.Data.MoveTime < move && ship.Data.CollectTime < collect);
+
+        GameEntry.Card.AddCard(103);
+        Assert.True(ship.GetLevelAttribute(ship.Level).MoveTime < ship.Data.MoveTime);
     }
 
     [Fact]

@@ -30,7 +30,11 @@ public class TutorialTests
         (() => !GameEntry.Advertisement.Playing && UI_Main.inst.CheckBtn, () => UI_Main.inst.OpenDaoyu()),
         (() => Offered(FirstShop), () => Scenes.Tap(FirstShop)),
         (() => Hole(UI_Info.inst?.btn_upLevel), () => UI_Info.inst.DoUpgradeShop()),
-        (() => GuideManager.CurrentStep == 5, () => UI_Info.inst.Close()),
+        (() => GuideManager.CurrentStep == 5, () =>
+        {
+            Assert.True(Game.touchCamera.Moveable);
+            UI_Info.inst.Close();
+        }),
         (() => Offered(Game.GetShopField()?.CachedTransform.Find("UnlockButton/money")),
             () => Scenes.Tap(Game.GetShopField().CachedTransform.Find("UnlockButton/money"))),
         (() => Hole(UI_Main.inst.chaojijingjiren), () => UI_Main.inst.OpenChaojijingjiren()),

@@ -64,7 +64,7 @@ namespace Restaurant.Game
                     minute = 10000;
                     break;
             }
-            return new TimeSpan(minute, sec, 0);
+            return new TimeSpan(0, minute, sec);
         }
 
 
@@ -83,6 +83,7 @@ namespace Restaurant.Game
         public CommodityData(DRCommodity dr)
         {
             config = dr;
+            upgradeTime = GetLevelUpgradeTime(level + 1);
         }
 
         public TimeSpan GetUpgradeLeftTime()

@@ -45,7 +45,7 @@ namespace Restaurant.Game
                     }
                     ++result;
                 }
-                return 0;
+                return result > 1 ? result : 0;
             }
         }
 

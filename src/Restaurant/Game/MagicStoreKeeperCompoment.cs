@@ -64,10 +64,9 @@ namespace Restaurant.Game
                 }
             }
 
-            // Also tries the keeper after the last unlocked one, only when unlockedMax < Count -
-            // 1: with 4 keepers and two unlocked, unlockedMax is 2, 2 < 3, so keeper 2's cost is
-            // compared; with three unlocked, 3 is not below 3 and keeper 3 is skipped.
-            if(unlockedMax < list.Count -1 && game.islandData.Reputation > list[unlockedMax].UpgradeCost) {
+            // Also tries the keeper after the last unlocked one, when there is one: with 4 keepers
+            // and three unlocked, unlockedMax is 3, 3 < 4, so keeper 3's cost is compared.
+            if(unlockedMax < list.Count && game.islandData.Reputation > list[unlockedMax].UpgradeCost) {
                 return true;
             }
 

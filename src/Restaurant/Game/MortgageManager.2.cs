@@ -61,7 +61,6 @@ namespace Restaurant.Game
         protected override void OnInit(object userData)
         {
             base.OnInit(userData);
-            fsm = GameEntry.Fsm.CreateFsm(this, MortgageManagerStates);
             Data = (MortgageManagerData)userData;
             
             moneyText = GetComponentInChildren<TextMeshPro>();
@@ -91,6 +90,7 @@ namespace Restaurant.Game
             base.OnShow(userData);
             UpdateTurboSkin();
             CachedTransform.localPosition = InitPosition;
+            fsm = GameEntry.Fsm.CreateFsm(this, MortgageManagerStates);
             fsm.Start<MortgageManagerStateIdle>();
         }
 

@@ -74,7 +74,7 @@ namespace Restaurant.Game
         private void UpdateLevelAttribute()
         {
             BaseLevelCapacity = CalcLevelCapacity(BaseAttribute, level);
-            MoveTime = CalcLevelMoveTime(BaseAttribute, level) * (1f / (1 + TotalMoveSpeedUpRate));
+            MoveTime = CalcLevelMoveTime(BaseAttribute, level) * TotalMoveSpeedUpRate;
             CollectTime = CalcLevelCollectTime(BaseAttribute, level);
             UpgradeCost = CalcLevelCost(BaseAttribute, level + 1);
         }

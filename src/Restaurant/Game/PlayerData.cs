@@ -21,6 +21,8 @@ namespace Restaurant.Game
         long _tickFreeCoinFecthTime = 0;
         [SerializeField]
         long _tickFreeTreasureBoxTime = 0;
+        [SerializeField]
+        long _tickLeaveTime = 0;
 
         [SerializeField]
         private long m_CreateAtTicks = DateTime.Now.Ticks;
@@ -66,6 +68,7 @@ namespace Restaurant.Game
 
             _tickFreeCoinFecthTime = FreeCoinFecthTime.Ticks;
             _tickFreeTreasureBoxTime = FreeTreasureBoxTime.Ticks;
+            _tickLeaveTime = leaveTime.Ticks;
         }
 
         public void OnAfterDeserialize()
@@ -82,6 +85,9 @@ namespace Restaurant.Game
 
             if (_tickFreeTreasureBoxTime > 0)
                 FreeTreasureBoxTime = new DateTime(_tickFreeTreasureBoxTime);
+
+            if (_tickLeaveTime > 0)
+                leaveTime = new DateTime(_tickLeaveTime);
 
             if (m_CreateAtTicks <= 0) m_CreateAtTicks = DateTime.Now.Ticks;
         }

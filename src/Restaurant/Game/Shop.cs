@@ -562,12 +562,12 @@ namespace Restaurant.Game
 
         public bool MoneyEnough(int toLevel)
         {
-            return shopData.game.Money > GetUpgradePrice(toLevel);
+            return shopData.game.Money >= GetUpgradePrice(toLevel);
         }
 
         public bool MoneyEnough(Money money)
         {
-            return shopData.game.Money > money;
+            return shopData.game.Money >= money;
         }
 
         protected override void OnShow(object userData)

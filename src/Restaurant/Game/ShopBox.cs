@@ -31,6 +31,7 @@ namespace Restaurant.Game
         {
             base.OnShow(userData);
             m_Data = (ShopBoxData) userData;
+            InitPosition();
 
             m_OpenTweenSeq = DOTween.Sequence()
                 .Append(CachedTransform.DOLocalMoveY(m_ShopData.InitPosition.y, 0.25f))

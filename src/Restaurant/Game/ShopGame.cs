@@ -92,6 +92,7 @@ namespace Restaurant.Game
         public class ShopGameEventCommodityResearch : ShopGameEventArgs
         {
             public readonly CommodityData commodityData;
+            public override ShopGameEventId EventId => ShopGameEventId.CommodityResearch;
 
             public ShopGameEventCommodityResearch(ShopGame game, CommodityData data) : base(game)
             {
@@ -664,6 +665,8 @@ namespace Restaurant.Game
 
             if (data.Unlocked)
                 return false;
+            if (data.UpgradeCost > this.Reputation)
+                return false;
 
             Reputation -= data.UpgradeCost;
 
@@ -973,6 +976,11 @@ namespace Restaurant.Game
         {
             Debug.LogError("Game ShutDown");
             GameEntry.Fsm.DestroyFsm<ShopGame>(fsm);
+            GameEntry.Event.Unsubscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
+            GameEntry.Event.Unsubscribe(HideEntityCompleteEventArgs.EventId, OnHideEntityComplete);
+            this.magicStoreKeeperDataCollection.GetList().ForEach(MagicStoreKeeper => MagicStoreKeeper.OnLevelUp -= MagicStoreKeeper_OnLevelUp);
+            if (map != null)
+                map.MapEventListener -= Map_MapEventListener;
             OnShutDown();
             ShopGame.CurrentGame = null;
         }

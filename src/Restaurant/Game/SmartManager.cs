@@ -42,7 +42,12 @@ namespace Restaurant.Game
         /// <returns></returns>
         public Money GetUpgradeCost(int toLv)
         {
-            return CalcUpgradeCost(toLv);
+            var money = new Money();
+            for (int lv = Level + 1; lv <= toLv; lv++)
+            {
+                money.Add(CalcUpgradeCost(lv));
+            }
+            return money;
         }
 
         /// <summary>

@@ -198,6 +198,8 @@ namespace Restaurant.Game
                 }
                 return;
             }
+            m_Waiting = false;
+            m_WaitTime = 0;
 
             var trans = visitor.CachedTransform;
 

@@ -93,5 +93,10 @@ namespace Restaurant.Guide
             game.touchCamera.Moveable = true;
             Finished = true;
         }
+
+        private void OnDestroy()
+        {
+            game.eventListener -= GameOnEventListener;
+        }
     }
 }

@@ -72,6 +72,7 @@ namespace Restaurant.Guide
             pointer.Hide();
             game.funcSwitch.ShopUpgradeFlag = true;
             game.IgnoreAvailableButtonCheck = true;
+            game.touchCamera.Moveable = true;
             uiGuide.GetMask().Block = false;
             Finished = true;
         }

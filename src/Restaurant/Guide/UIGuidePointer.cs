@@ -51,6 +51,10 @@ namespace Restaurant.Guide
             {
                 quat.eulerAngles = new Vector3(0, 0, 90);
             }
+            else if (Vector2.up.Equals(dir))
+            {
+                quat.eulerAngles = Vector3.zero;
+            }
             else
             {
                 return this;

@@ -55,18 +55,18 @@ namespace Restaurant.Util
                         rangeMax = TotalWeight,
                         rangeMin = lastMax,
                     };
-                    lastMax = TotalWeight + 1;
+                    lastMax = TotalWeight;
 
                 }
             }
 
             public T Pick()
             {
-                var random = UnityEngine.Random.Range(0, TotalWeight + 1);
+                var random = UnityEngine.Random.Range(0, TotalWeight);
 
                 foreach (WeightElement ele in weightElements)
                 {
-                    if (random >= ele.rangeMin && random <= ele.rangeMax)
+                    if (random >= ele.rangeMin && random < ele.rangeMax)
                     {
                         return this.Elements[ele.index];
                     }

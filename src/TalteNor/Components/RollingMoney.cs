@@ -1,8 +1,8 @@
 /*
  * Shows a Money amount as text through a delegate, either at once or by rolling there. SetValue
- * copies the value and outputs it; ToValue kills any running tween and tweens the held value to
- * the target over 0.5 s, outputting the formatted string on every step. Nothing shows until
- * SetShowDelegate supplies a delegate.
+ * kills any running tween, copies the value and outputs it; ToValue kills any running tween and
+ * tweens the held value to the target over 0.5 s, outputting the formatted string on every step.
+ * Nothing shows until SetShowDelegate supplies a delegate.
  */
 using DG.Tweening;
 using Restaurant;
@@ -31,6 +31,7 @@ namespace TalteNor.Components
 
         public void SetValue(Money money)
         {
+            m_Tweener?.Kill();
             m_Money.Value = money.Value;
             OutputValue();
         }
