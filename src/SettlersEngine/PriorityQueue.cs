@@ -1,5 +1,5 @@
 /*
- * Written for this project: a binary-heap priority queue of indexed objects, smallest first. Each
+ * A binary-heap priority queue of indexed objects, smallest first. Each
  * item keeps its heap position in Index, so that Update can move it up after its key decreased.
  */
 using System;

@@ -1,5 +1,5 @@
 /*
- * Written for this project: A* search on a grid of path nodes indexed [x, y], with eight neighbours.
+ * A* search on a grid of path nodes indexed [x, y], with eight neighbours.
  * The open set is a priority queue keyed by f = g + h, finished nodes go to a closed set. A diagonal
  * step is taken only where both cells beside it can be walked, so a path never cuts a wall's corner.
  * Subclasses give the estimate to the goal (Heuristic) and the cost of one step (NeighborDistance).
