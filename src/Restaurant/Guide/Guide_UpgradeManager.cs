@@ -35,7 +35,7 @@ namespace Restaurant.Guide
             } while (manager == null || !CheckIsIdle() || manager.UpgradeCost > game.Money);
 
             game.IgnoreAvailableButtonCheck = false;
-            var mask = uiGuide.GetMask() as UIGuideMask;
+            var mask = uiGuide.GetMask();
             mask.Block = true;
             game.touchCamera.Moveable = false;
 
