@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class UI_Loading : UI_LoadingComponent
 {
     private static UI_Loading _inst;
-    public UICardDto dto;
+    public UILoadingDto dto;
 
     [SerializeField] private GameObject envelopeObj;
     [SerializeField] private GameObject letterObj;
@@ -27,7 +27,7 @@ public class UI_Loading : UI_LoadingComponent
     {
         base.OnOpen(userData);
         BG.localPosition = new Vector3(0, 1920, 0);
-        dto = (UICardDto)userData;
+        dto = (UILoadingDto)userData;
         Finished = false;
         if (dto.isLoading == 0)
         {
@@ -121,7 +121,7 @@ public class UI_Loading : UI_LoadingComponent
     {
         base.OnUpdate(elapseSeconds, realElapseSeconds);
     }
-    public struct UICardDto
+    public struct UILoadingDto
     {
         public int isLoading;
         public int magicBean;

@@ -92,7 +92,7 @@ public class UI_Magic : UI_MagicComponent
     public void LevelUpdaoyu()
     {
         int magicBean = dto.game.Upgrade();
-        GameEntry.UI.OpenUIForm("Assets/GameMain/UI/UI_Loading/Resources/UI_Loading.prefab", "DefaultGroup", new UI_Loading.UICardDto()
+        GameEntry.UI.OpenUIForm("Assets/GameMain/UI/UI_Loading/Resources/UI_Loading.prefab", "DefaultGroup", new UI_Loading.UILoadingDto()
         {
             isLoading = 1,
             magicBean = magicBean,

@@ -17,7 +17,7 @@ namespace Restaurant
             base.OnEnter(procedureOwner);
 
             GameEntry.UI.OpenUIForm("Assets/GameMain/UI/UI_Loading/Resources/UI_Loading.prefab", "DefaultGroup",
-                new UI_Loading.UICardDto { isLoading = 0 });
+                new UI_Loading.UILoadingDto { isLoading = 0 });
 
             LoadDataTable<DRShop>("Shop");
             LoadDataTable<DRCommodity>("Commodity");
