@@ -133,13 +133,13 @@ public class UI_Card : UI_CardComponent
 			UtilsGameObject.SetActive(buy_unfree, true);
 		}
 
-		int card不花钱 = settingComponent.GetInt("FreeBox");
+		int freeBoxes = settingComponent.GetInt("FreeBox");
 		if (settingComponent.GetInt("FreeBox") > 0)
 		{
 			UtilsGameObject.SetActive(buy_box, true);
 			UtilsGameObject.SetActive(buy_jintiao, false);
 			UtilsGameObject.SetActive(buy_unjintiao, false);
-			Text_box.text = string.Format("X{0}", card不花钱);
+			Text_box.text = string.Format("X{0}", freeBoxes);
 		}
 		else
 		{
