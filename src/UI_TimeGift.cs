@@ -93,17 +93,17 @@ public class UI_TimeGift : UI_TimeGiftComponent
     /// </summary>
     private void InitTime()
     {
-        DRPurchaser temp1 = GameEntry.Purchaser.GetPurchaser((int)dataDto.type);
-        save.text = temp1.preferential;
+        DRPurchaser purchaser = GameEntry.Purchaser.GetPurchaser((int)dataDto.type);
+        save.text = purchaser.preferential;
 
         // The ios group is always hidden and the android group always shown, whatever the
         // platform.
         UtilsGameObject.SetActive(ios, false);
         UtilsGameObject.SetActive(android, true);
         FreshenFree();
-        TimeMoney = dataDto._profitSpeed * temp1.money;
-        TimeCoin = new Coin(temp1.adcoin);
-        TimeBox = temp1.baoxiang;
+        TimeMoney = dataDto._profitSpeed * purchaser.money;
+        TimeCoin = new Coin(purchaser.adcoin);
+        TimeBox = purchaser.baoxiang;
         // Only the strip for the current pack is made visible; any other value leaves all three
         // strips as they were.
         switch (dataDto.type)
@@ -135,7 +135,7 @@ public class UI_TimeGift : UI_TimeGiftComponent
     {
         // The key is "GiftFreeTimes" plus the enum member name, for example "GiftFreeTimesTime2"
         // for type 3, so each pack keeps its own ad count.
-        int temp2 = settingComponent.GetInt("GiftFreeTimes" + System.Enum.GetName(typeof(Type), dataDto.type));
+        int freeTimes = settingComponent.GetInt("GiftFreeTimes" + System.Enum.GetName(typeof(Type), dataDto.type));
         switch (dataDto.type)
         {
             case Type.Time1:
@@ -144,19 +144,19 @@ public class UI_TimeGift : UI_TimeGiftComponent
                 // empty.
                 for (int i = 0; i < Content1.transform.childCount; i++)
                 {
-                    Content1.transform.GetChild(i).GetComponent<Image>().sprite = UILoadSprite.inst.GetSprite((temp2 - 1) >= i ? "img_shangdian_jindu2" : "img_shangdian_jindu");
+                    Content1.transform.GetChild(i).GetComponent<Image>().sprite = UILoadSprite.inst.GetSprite((freeTimes - 1) >= i ? "img_shangdian_jindu2" : "img_shangdian_jindu");
                 }
                 break;
             case Type.Time2:
                 for (int i = 0; i < Content2.transform.childCount; i++)
                 {
-                    Content2.transform.GetChild(i).GetComponent<Image>().sprite = UILoadSprite.inst.GetSprite((temp2 - 1) >= i ? "img_shangdian_jindu2" : "img_shangdian_jindu");
+                    Content2.transform.GetChild(i).GetComponent<Image>().sprite = UILoadSprite.inst.GetSprite((freeTimes - 1) >= i ? "img_shangdian_jindu2" : "img_shangdian_jindu");
                 }
                 break;
             case Type.Time3:
                 for (int i = 0; i < Content3.transform.childCount; i++)
                 {
-                    Content3.transform.GetChild(i).GetComponent<Image>().sprite = UILoadSprite.inst.GetSprite((temp2 - 1) >= i ? "img_shangdian_jindu2" : "img_shangdian_jindu");
+                    Content3.transform.GetChild(i).GetComponent<Image>().sprite = UILoadSprite.inst.GetSprite((freeTimes - 1) >= i ? "img_shangdian_jindu2" : "img_shangdian_jindu");
                 }
                 break;
             default: break;
@@ -212,20 +212,20 @@ public class UI_TimeGift : UI_TimeGiftComponent
             return;
         }
 
-        int temp1 = settingComponent.GetInt("GiftFreeTimes" + System.Enum.GetName(typeof(Type), dataDto.type));
-        temp1++;
-        int temp2 = GameEntry.Purchaser.GetPurchaser((int)dataDto.type).adtimes;
+        int freeTimes = settingComponent.GetInt("GiftFreeTimes" + System.Enum.GetName(typeof(Type), dataDto.type));
+        freeTimes++;
+        int adTimes = GameEntry.Purchaser.GetPurchaser((int)dataDto.type).adtimes;
         // The window opens once the new count reaches the row's adtimes; with adtimes 3, the third
         // completed ad opens it. The count is saved in either case and keeps rising past the quota
         // on later ads.
-        if (temp1 >= temp2)
+        if (freeTimes >= adTimes)
         {
             UtilsGameObject.SetActive(window, true);
             Text_timebox.text = $"X{TimeBox}宝箱";
             Text_timejintiao.text = $"X{TimeCoin}金条";
             Text_timemoney.text = $"{TimeMoney.ToFormatString()}";
         }
-        settingComponent.SetInt("GiftFreeTimes" + System.Enum.GetName(typeof(Type), dataDto.type), temp1);
+        settingComponent.SetInt("GiftFreeTimes" + System.Enum.GetName(typeof(Type), dataDto.type), freeTimes);
         FreshenFree();
     }
 
