@@ -88,29 +88,29 @@ public class UI_Award : UI_AwardComponent
 	public void AddMoney(int num = 1)
 	{
 		var pool = UI_Main.inst.MoneyUIPools.CreateItem(AniPos.transform, 15);
-		float delaytimeight = 0.025f;
+		float delay = 0.025f;
 			foreach (var item in pool)
 			{
-				delaytimeight += 0.003f;
-				item.GetComponent<Animation_money>().delaytime = delaytimeight;
+				delay += 0.003f;
+				item.GetComponent<Animation_money>().delaytime = delay;
 				item.GetComponent<Animation_money>().Init();
 			}
 		Money money = dataDto.money * num;
-		UI_Main.inst.DelayMoney(money, 1 / delaytimeight * Time.deltaTime, AniPos.transform);
+		UI_Main.inst.DelayMoney(money, 1 / delay * Time.deltaTime, AniPos.transform);
 	}
 	public void AddJintiao(int num = 1)
 	{
 		int count = Random.Range(10, 15);
 		var pool = UI_Main.inst.JintiaoUIPools.CreateItem(AniPos.transform, count);
-		float delaytimeight = 0.025f;
+		float delay = 0.025f;
 		foreach (var item in pool)
 		{
-			delaytimeight += 0.003f;
-			item.GetComponent<Animation_jintiao>().delaytime = delaytimeight;
+			delay += 0.003f;
+			item.GetComponent<Animation_jintiao>().delaytime = delay;
 			item.GetComponent<Animation_jintiao>().Init();
 		}
 		Coin coin = new Coin(num);
-		UI_Main.inst.Delayjintiao(coin, 1 / delaytimeight * Time.deltaTime);
+		UI_Main.inst.Delayjintiao(coin, 1 / delay * Time.deltaTime);
 	}
 
 	public override void CloseUI()
