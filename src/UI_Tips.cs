@@ -123,15 +123,15 @@ public class UI_Tips : UI_TipsComponent {
   public void AddMoney(int num = 1)
   {
     List<Transform> list = UI_Main.inst.MoneyUIPools.CreateItem(AniPos.transform, 15);
-    float ms = 0.025f;
+    float delay = 0.025f;
     foreach (Transform v in list)
     {
-      ms += 0.003f;
-      v.GetComponent<Animation_money>().delaytime = ms;
+      delay += 0.003f;
+      v.GetComponent<Animation_money>().delaytime = delay;
       v.GetComponent<Animation_money>().Init();
     }
-    // Fifteen icons leave ms at 0.025 + 15 × 0.003 = 0.07, so the delay argument is about 14.3 ×
+    // Fifteen icons leave delay at 0.025 + 15 × 0.003 = 0.07, so the delay argument is about 14.3 ×
     // the frame's deltaTime.
-    UI_Main.inst.DelayMoney(dataDto._profit * num, (1 / ms) * Time.deltaTime, AniPos.transform);
+    UI_Main.inst.DelayMoney(dataDto._profit * num, (1 / delay) * Time.deltaTime, AniPos.transform);
   }
 }
