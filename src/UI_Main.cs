@@ -711,10 +711,9 @@ public class UI_Main : UI_MainComponent, IGameMainUI
             float time = 0.025f;
             foreach (var item in moneys)
             {
-                var trans = item as Transform;
                 time += 0.003f;
-                trans.GetComponent<Animation_money>().delaytime = time;
-                trans.GetComponent<Animation_money>().Init();
+                item.GetComponent<Animation_money>().delaytime = time;
+                item.GetComponent<Animation_money>().Init();
             }
 
             DelayMoney(awardMoney, 1.0f / time * Time.deltaTime, tf);
@@ -788,10 +787,9 @@ public class UI_Main : UI_MainComponent, IGameMainUI
         float time = 0.025f;
         foreach (var item in doubis)
         {
-            var trans = item as Transform;
             time += 0.003f;
-            trans.GetComponent<Animation_magic>().delaytime = time;
-            trans.GetComponent<Animation_magic>().Init();
+            item.GetComponent<Animation_magic>().delaytime = time;
+            item.GetComponent<Animation_magic>().Init();
         }
         StartCoroutine(CompleteDouzi(1.0f / time * Time.deltaTime + 0.2f));
     }

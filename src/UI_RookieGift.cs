@@ -159,10 +159,9 @@ public class UI_RookieGift : UI_RookieGiftComponent
         delay = 0.025f;
         foreach (var item in UI_Main.inst.JintiaoUIPools.CreateItem(pos, Random.Range(10, 15)))
         {
-            Transform trans = (Transform)item;
-            trans.GetComponent<Animation_jintiao>().delaytime = delay;
+            item.GetComponent<Animation_jintiao>().delaytime = delay;
             delay += 0.003f;
-            trans.GetComponent<Animation_jintiao>().Init();
+            item.GetComponent<Animation_jintiao>().Init();
         }
     }
 
@@ -171,10 +170,9 @@ public class UI_RookieGift : UI_RookieGiftComponent
         delay = 0.025f;
         foreach (var item in UI_Main.inst.MoneyUIPools.CreateItem(pos.transform, 10))
         {
-            Transform trans = (Transform)item;
             delay += 0.003f;
-            trans.GetComponent<Animation_money>().delaytime = delay;
-            trans.GetComponent<Animation_money>().Init();
+            item.GetComponent<Animation_money>().delaytime = delay;
+            item.GetComponent<Animation_money>().Init();
         }
     }
 }
