@@ -110,7 +110,7 @@ public class UI_Manager : UI_ManagerComponent
                 level = 50;
                 break;
             case Type.MAX:
-                level = (int)dataDto.manager.GetMoneyMaxUpgradeLevel(dataDto.money) - dataDto.manager.Level;
+                level = dataDto.manager.GetMoneyMaxUpgradeLevel(dataDto.money) - dataDto.manager.Level;
                 if (level <= 0)
                 {
                     level = 1;
@@ -162,7 +162,7 @@ public class UI_Manager : UI_ManagerComponent
                 Image_x10.sprite = UILoadSprite.inst.GetSprite("btn_shengji_beishu_unselected");
                 Image_x50.sprite = UILoadSprite.inst.GetSprite("btn_shengji_beishu_unselected");
                 Image_MAX.sprite = UILoadSprite.inst.GetSprite("btn_shengji_beishu_selected");
-                level = (int)dataDto.manager.GetMoneyMaxUpgradeLevel(dataDto.money) - dataDto.manager.Level;
+                level = dataDto.manager.GetMoneyMaxUpgradeLevel(dataDto.money) - dataDto.manager.Level;
                 if (level <= 0)
                 {
                     level = 1;

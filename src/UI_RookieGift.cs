@@ -61,7 +61,7 @@ public class UI_RookieGift : UI_RookieGiftComponent
         UtilsGameObject.SetActive(ios, false);
         UtilsGameObject.SetActive(android, true);
         FreshenFree();
-        RookieMoney = (dataDto._profitSpeed * (float)currentCategory.money);
+        RookieMoney = (dataDto._profitSpeed * currentCategory.money);
         RookieCoin = new Coin(currentCategory.adcoin);
         Text_RookieJintiao.text = $"X{RookieCoin}";
         Text_RookieMoney.text = $"X{RookieMoney.ToFormatString()}";
