@@ -72,8 +72,7 @@ public class UI_DrawCard : UI_DrawCardComponent
         card3.transform.localScale = Vector3.one;
 
         UtilsGameObject.SetActive(baoxiang, true);
-        var dad = baoxiang.GetComponent<DOTweenAnimation>();
-        dad.DORestart(false);
+        baoxiang.GetComponent<DOTweenAnimation>().DORestart(false);
     }
 
     protected override void OnUpdate(float elapseSeconds, float realElapseSeconds)

@@ -635,8 +635,7 @@ public class UI_Main : UI_MainComponent, IGameMainUI
         moneySequence.Append(
         DOTween.To(value =>
         {
-            float tempCoin = value;
-            Text_jintiao.text = ((int)tempCoin).ToString();
+            Text_jintiao.text = ((int)value).ToString();
 
         }, oldJintiao, newCoin, 0.8f));
         oldJintiao = newCoin;
