@@ -35,7 +35,7 @@ public class SceneButtonEntrance : SceneButton
     {
         base.OnClick(game);
         game.SolicitVisitor();
-        GameEntry.Sound.PlaySound(104);
+        GameEntry.Sound.PlaySound((int)SoundExtension.Type.enter);
         m_FlashMaterial?.Flash();
     }
 }
