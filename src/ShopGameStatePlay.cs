@@ -11,7 +11,7 @@ public class ShopGameStatePlay : FsmState<ShopGame>
 {
     private bool started = false;
 
-    private LogicTimeDownCounter m_AutoSolicitVisitorTimeCounter = new LogicTimeDownCounter(0.8f);
+    private LogicTimeDownCounter m_AutoSolicitVisitorTimeCounter = new LogicTimeDownCounter(Restaurant.Constant.GameConfig.VisitorComeInterval);
 
     private LogicTimeDownCounter m_sScheduleCheckTimer = new LogicTimeDownCounter(1);
 
@@ -25,7 +25,7 @@ public class ShopGameStatePlay : FsmState<ShopGame>
             started = true;
             fsm.Owner.OnStart();
             GameEntry.Event.Fire(fsm.Owner, new GameEventStart());
-            SubscribeEvent(0, OnSolicitVisitor);
+            SubscribeEvent((int)ShopGame.FsmEventId.SolicitVisitor, OnSolicitVisitor);
         }
         else
         {
