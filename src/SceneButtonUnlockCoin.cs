@@ -37,7 +37,7 @@ public class SceneButtonUnlockCoin : SceneButtonUnlock
 
         // Enabled only for costs of 30 or less that the player can pay. For example, a cost of 20
         // with 25 coins enables it, while a cost of 40 never does.
-        if (c.Value <= 30 && FieldData.game.Coin >= c)
+        if (c.Value <= Constant.GameConfig.UnlockShopCoinLimit && FieldData.game.Coin >= c)
             UnlockEnabled = true;
         else
             UnlockEnabled = false;
