@@ -304,7 +304,7 @@ public class UI_Main : UI_MainComponent, IGameMainUI
         {
             awardCD += Time.deltaTime;
         }
-        if (awardCD > 30)
+        if (awardCD > Constant.GameConfig.AwardTime)
         {
             isCD = false;
             awardCD = 0;
