@@ -35,8 +35,8 @@ public class UI_Card : UI_CardComponent
 		//获取设置信息
 		settingComponent = UnityGameFramework.Runtime.GameEntry.GetComponent<SettingComponent>();
 		//获取金条价格
-		Text_jintiao.text = string.Format("X{0}", 25);
-		Text_unjintiao.text = string.Format("X{0}", 25);
+		Text_jintiao.text = string.Format("X{0}", SettingConstant.card_base_jintiao);
+		Text_unjintiao.text = string.Format("X{0}", SettingConstant.card_base_jintiao);
 	}
 
 	/// <summary>
@@ -145,7 +145,7 @@ public class UI_Card : UI_CardComponent
 		{
 			UtilsGameObject.SetActive(buy_box, false);
 			//金条购买卡片
-			if (GameEntry.playerData.coin.IsEnough(25))
+			if (GameEntry.playerData.coin.IsEnough(SettingConstant.card_base_jintiao))
 			{
 				UtilsGameObject.SetActive(buy_jintiao, true);
 				UtilsGameObject.SetActive(buy_unjintiao, false);
@@ -184,7 +184,7 @@ public class UI_Card : UI_CardComponent
 		list = list.SetScrollViewData(ids, Content, items);
 		//获取金箱子
 		string _money = UnityGameFramework.Runtime.GameEntry.GetComponent<IslandComponent>().GetMoneyBoxById(dataDto.islandData.islandId);
-		money = new Money(_money != "" ? double.Parse(_money) : 7.5E+08);
+		money = new Money(_money != "" ? double.Parse(_money) : SettingConstant.card_base_money);
 		UIContent.localPosition = new Vector3(UIContent.localPosition.x, 0, UIContent.localPosition.z);
 		Text_money.text = "X" + money.ToFormatString();
 		Text_unmoney.text = "X" + money.ToFormatString();
@@ -273,7 +273,7 @@ public class UI_Card : UI_CardComponent
 	public void OpenJintiaoBox()
 	{
 		//减少金条
-		GameEntry.playerData.coin.Minus(25);
+		GameEntry.playerData.coin.Minus(SettingConstant.card_base_jintiao);
 		//开卡片
 		DoDrawCard(false);
 	}
@@ -283,7 +283,7 @@ public class UI_Card : UI_CardComponent
 	public void OpenMoneyBox()
 	{
 		//减少现金
-		string _money = (money * 14).Value.ToString();
+		string _money = (money * SettingConstant.card_multiple_money).Value.ToString();
 		UnityGameFramework.Runtime.GameEntry.GetComponent<IslandComponent>().UpdateMoneyBox(dataDto.islandData.islandId, _money);
 		//减少玩家货币
 		dataDto.game.UseMoney(money);
