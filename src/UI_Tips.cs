@@ -33,8 +33,8 @@ public class UI_Tips : UI_TipsComponent {
     _inst = this;
     base.OnInit(userData);
     // Both button labels use the same fixed cost of 25 that OnOpen and GuajiJintiao check.
-    Text_guajijintiao.text = $"花费{25}金条";
-    Text_unguajijintiao.text = $"花费{25}金条";
+    Text_guajijintiao.text = $"花费{SettingConstant.guaji_jintiao}金条";
+    Text_unguajijintiao.text = $"花费{SettingConstant.guaji_jintiao}金条";
   }
 
   protected override void OnOpen(object userData)
@@ -43,7 +43,7 @@ public class UI_Tips : UI_TipsComponent {
     dataDto = (UITipsDto)userData;
     GuajiTime.text = dataDto._time.TimeFormatGuaJi();
     money.GetComponent<Text>().text = dataDto._profit.ToFormatString();
-    if (GameEntry.playerData.coin.IsEnough(25))
+    if (GameEntry.playerData.coin.IsEnough(SettingConstant.guaji_jintiao))
     {
       UtilsGameObject.SetActive(btn_guajiJintiao, true);
       UtilsGameObject.SetActive(btn_unguajiJintiao, false);
@@ -98,9 +98,9 @@ public class UI_Tips : UI_TipsComponent {
   {
     // The balance is checked again at click time; if it falls short, nothing is paid and the form
     // still closes.
-    if(GameEntry.playerData.coin.IsEnough(25))
+    if(GameEntry.playerData.coin.IsEnough(SettingConstant.guaji_jintiao))
     {
-      GameEntry.playerData.coin.Minus(25);
+      GameEntry.playerData.coin.Minus(SettingConstant.guaji_jintiao);
       AddMoney(3);
     }
     UtilsGameObject.SetActive(window, false);
