@@ -82,20 +82,20 @@ public class UI_Shop : UI_ShopComponent
         base.OnOpen(userData);
         game = (ShopGame)userData;
         canClose = true;
-        freemoney = ShopGame.CurrentGame.ProfitSpeed * 600;
-        money1 = ShopGame.CurrentGame.ProfitSpeed * 1800;
-        money2 = ShopGame.CurrentGame.ProfitSpeed * 9000;
+        freemoney = ShopGame.CurrentGame.ProfitSpeed * SettingConstant.shop_freemoney;
+        money1 = ShopGame.CurrentGame.ProfitSpeed * SettingConstant.shop_money1;
+        money2 = ShopGame.CurrentGame.ProfitSpeed * SettingConstant.shop_money2;
         if (freemoney.Value == 0)
         {
-            freemoney.Value = 500;
+            freemoney.Value = SettingConstant.shop_base_money;
         }
         if (money1.Value == 0)
         {
-            money1.Value = 500;
+            money1.Value = SettingConstant.shop_base_money;
         }
         if (money2.Value == 0)
         {
-            money2.Value = 500;
+            money2.Value = SettingConstant.shop_base_money;
         }
 
         Text_freemoney.text ="X"+  freemoney.ToFormatString();
@@ -123,7 +123,7 @@ public class UI_Shop : UI_ShopComponent
 
         var playerData = GameEntry.playerData;
 
-        if (playerData.coin.IsEnough(12))
+        if (playerData.coin.IsEnough(SettingConstant.shop_buy_money1))
         {
             UtilsGameObject.SetActive(moneybuy1, true);
             UtilsGameObject.SetActive(moneynobuy1, false);
@@ -134,7 +134,7 @@ public class UI_Shop : UI_ShopComponent
             UtilsGameObject.SetActive(moneybuy1, false);
             UtilsGameObject.SetActive(moneynobuy1, true);
         }
-        if (playerData.coin.IsEnough(60))
+        if (playerData.coin.IsEnough(SettingConstant.shop_buy_money2))
         {
             UtilsGameObject.SetActive(moneybuy2, true);
             UtilsGameObject.SetActive(moneynobuy2, false);
@@ -181,13 +181,13 @@ public class UI_Shop : UI_ShopComponent
         switch ((Type)_type)
         {
             case Type.money1:
-                message_Money_jintiao.text = (12).ToString();
+                message_Money_jintiao.text = SettingConstant.shop_buy_money1.ToString();
                 message_Money_money.text = money1.ToFormatString() + "?";
 
                 type = Type.money1;
                 break;
             case Type.money2:
-                message_Money_jintiao.text = (60).ToString();
+                message_Money_jintiao.text = SettingConstant.shop_buy_money2.ToString();
                 message_Money_money.text = money2.ToFormatString() + "?";
                 type = Type.money2;
                 break;
@@ -239,12 +239,12 @@ public class UI_Shop : UI_ShopComponent
             case Type.money1:
                 moneys = money1;
 
-                GameEntry.playerData.coin.Minus(12);
+                GameEntry.playerData.coin.Minus(SettingConstant.shop_buy_money1);
                 break;
             case Type.money2:
                 moneys = money2;
 
-                GameEntry.playerData.coin.Minus(60);
+                GameEntry.playerData.coin.Minus(SettingConstant.shop_buy_money2);
                 break;
             default: break;
         }
