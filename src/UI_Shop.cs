@@ -34,10 +34,10 @@ public class UI_Shop : UI_ShopComponent
         base.OnInit(userData);
         settingComponent = UnityGameFramework.Runtime.GameEntry.GetComponent<UnityGameFramework.Runtime.SettingComponent>();
         InitShop();
-        FreeTypeDict.Add(Enum.GetName(typeof(UI_Shop.FreeType), UI_Shop.FreeType.jintiaoFree1), 5);
-        FreeTypeDict.Add(Enum.GetName(typeof(UI_Shop.FreeType), UI_Shop.FreeType.jintiaoFree2), 6);
-        FreeTypeDict.Add(Enum.GetName(typeof(UI_Shop.FreeType), UI_Shop.FreeType.jintiaoFree3), 7);
-        FreeTypeDict.Add(Enum.GetName(typeof(UI_Shop.FreeType), UI_Shop.FreeType.jintiaoFree4), 8);
+        FreeTypeDict.Add(Enum.GetName(typeof(UI_Shop.FreeType), UI_Shop.FreeType.jintiaoFree1), (int)UI_Shop.FreeType.jintiaoFree1);
+        FreeTypeDict.Add(Enum.GetName(typeof(UI_Shop.FreeType), UI_Shop.FreeType.jintiaoFree2), (int)UI_Shop.FreeType.jintiaoFree2);
+        FreeTypeDict.Add(Enum.GetName(typeof(UI_Shop.FreeType), UI_Shop.FreeType.jintiaoFree3), (int)UI_Shop.FreeType.jintiaoFree3);
+        FreeTypeDict.Add(Enum.GetName(typeof(UI_Shop.FreeType), UI_Shop.FreeType.jintiaoFree4), (int)UI_Shop.FreeType.jintiaoFree4);
     }
 
     private void InitShop()
