@@ -1,333 +1,283 @@
-using System;
-using System.Collections.Generic;
 using GameFramework.Event;
-using UnityEngine;
 using TMPro;
+using UnityEngine;
+
 using GameFramework.Fsm;
+using UnityGameFramework.Runtime;
 using DG.Tweening;
 using TalteNor.Components;
-using UnityGameFramework.Runtime;
 using Object = UnityEngine.Object;
 
 namespace Restaurant.Game
 {
-    [Serializable]
-    public class MortgageManagerData : EntityData, ISerializationCallbackReceiver
+    public class MortgageManager : Entity
     {
-        private DRMortgageManager BaseAttribute;
-        [SerializeField]
-        private int level = 1;
-        [SerializeField]
-        private long m_TurboTimeTicks = -1;
-        private bool m_Turbo;
-        private readonly List<IMortgageManagerAddition> m_AdditionCollection = new List<IMortgageManagerAddition>();
-        private IAddition m_MagicStoreKeeperAddition;
-        private DateTime m_TurboTimeDeadLine;
+        private IFsm<MortgageManager> fsm;
 
-        public int Level => level;
-        public float MoveTime { get; private set; }
-        public Money Capacity => BaseLevelCapacity * TotalCapacityMulti;
-        public Money UpgradeCost { get; private set; }
-        public float CollectTime { get; private set; }
-        private Money BaseLevelCapacity;
-        private float TotalCapacityMulti
+        private readonly FsmState<MortgageManager>[] MortgageManagerStates = new FsmState<MortgageManager>[]
         {
-            get
-            {
-                float multi = 1;
-                foreach (var addition in m_AdditionCollection)
-                {
-                    multi *= (1 + addition.GetCapacityAddition());
-                }
+            new MortgageManagerStateIdle(),
+            new MortgageManagerStateGoShop(),
+            new MortgageManagerStateCollectMoney(),
+            new MortgageManagerStateGoBack(),
+            new MortgageManagerStateUnloadMoney(),
+        };
 
-                return multi;
-            }
-        }
-        private float TotalMoveSpeedUpRate
+        internal static Vector3 InitPosition = new Vector3(47.35f, 5.2f, -33.90f);
+
+        public MortgageManagerData Data { get; private set; }
+        public readonly Money Money = new Money();
+        private TextMeshPro moneyText;
+        private RollingMoney m_RollingMoney;
+        public bool turbo => Data.turbo;
+
+        private GameObject NormalSkin;
+        private GameObject TurboSkin;
+
+        internal Shop TargetShop;
+
+        public Money Capacity => Data.Capacity;
+
+        public Money AvailableCapacity => Capacity - Money;
+
+        public float GoHomeSpeed => turbo ? 18 * 2 : 18;
+
+        public float MoveDurationPerShop => (Data.turbo ? Data.MoveTime / 2f : Data.MoveTime);
+        public float CollectDuration => (Data.turbo ? Data.CollectTime / 2f : Data.CollectTime);
+
+        public int Level => Data.Level;
+        public bool IsFull => AvailableCapacity <= Money.Zero;
+
+
+        private ShopGame game => Data.game;
+
+        public void SetTurbo()
         {
-            get
-            {
-                float multi = 1;
-                foreach (var addition in m_AdditionCollection)
-                {
-                    multi *= (1 - addition.GetMoveSpeedAddition());
-                }
-
-                return multi;
-            }
-        }
-
-        public MortgageManagerData(int mortgageId = 1, int lv = 1)
-        {
-            var cfg = GameEntry.DataTable.GetDataTable<DRMortgageManager>().GetDataRow(mortgageId);
-            BaseAttribute = cfg;
-            level = lv;
-            UpdateLevelAttribute();
+            Data.AddTurboTime(Constant.GameConfig.MortgageTurboTime);
+            UpdateTurboSkin();
         }
 
-        public void SetLevel(int lv)
+
+        protected override void OnInit(object userData)
         {
-            level = lv;
-            UpdateLevelAttribute();
+            base.OnInit(userData);
+            Data = (MortgageManagerData)userData;
+            
+            moneyText = GetComponentInChildren<TextMeshPro>();
+            m_RollingMoney = GetComponent<RollingMoney>();
+            m_RollingMoney.SetShowDelegate(UpdateMoneyText);
+            m_RollingMoney.SetValue(Money.Zero);
+
+            NormalSkin = CachedTransform.Find("jingjirenfeichuan_blue").gameObject;
+            TurboSkin = CachedTransform.Find("jingjirenfeichuan_yellow").gameObject;
         }
 
-        private void UpdateLevelAttribute()
+        private void UpdateMoneyText(string txt)
         {
-            BaseLevelCapacity = CalcLevelCapacity(BaseAttribute, level);
-            MoveTime = CalcLevelMoveTime(BaseAttribute, level) * TotalMoveSpeedUpRate;
-            CollectTime = CalcLevelCollectTime(BaseAttribute, level);
-            UpgradeCost = CalcLevelCost(BaseAttribute, level + 1);
+            moneyText.text = txt;
         }
 
-        public MortgageManagerData GetLevelData(int lv)
-        {
-            var data = new MortgageManagerData(1, lv);
-            data.AddAddition(m_AdditionCollection);
-            return data;
-        }
 
         /// <summary>
-        /// 增幅的级数
+        /// 当前货车行进的位置（商店）
+        /// 使用前务必设置初始自身位置
+        /// 如果为-1 则为刚出场（可以进入第一个商店）
         /// </summary>
-        public int PowerStepLevelCount
+        public int CurrentShopIndex { get; private set; } = -1;
+
+        protected override void OnShow(object userData)
         {
-            get
-            {
-                if (level <= 149) return 25;
-                return 50;
-            }
+            base.OnShow(userData);
+            UpdateTurboSkin();
+            CachedTransform.localPosition = InitPosition;
+            fsm = GameEntry.Fsm.CreateFsm(this, MortgageManagerStates);
+            fsm.Start<MortgageManagerStateIdle>();
         }
 
-        public int PowerStep => level % PowerStepLevelCount;
 
-        private static float CalcLevelMoveTime(DRMortgageManager baseAttr, int lv)
+        internal void ResetShopIndex()
         {
-            return Math.Max(baseAttr.BaseSpeed - lv/9 * 0.01f ,1.5f);
+            CurrentShopIndex = -1;
+            UpdateTurboSkin();
         }
 
-        private static Money CalcLevelCapacity(DRMortgageManager baseAttr, int lv)
+        private void UpdateTurboSkin()
         {
-            var toPower = 1d;
-            if (lv < 149)
+            if (turbo)
             {
-                toPower = Math.Pow(3, lv/25);
+                NormalSkin.SetActive(false);
+                TurboSkin.SetActive(true);
             }
             else
             {
-                toPower = 243 * Math.Pow(5, lv/50-2);
+                NormalSkin.SetActive(true);
+                TurboSkin.SetActive(false);
             }
-            return new Money(baseAttr.BaseCapacity.Value * toPower * lv);
-        }
-        public Money GetUpgradeCost(int toLevel)
-        {
-            var money = new Money();
-            for (int lv = Level+1; lv <= toLevel; lv++)
-            {
-                money.Add(CalcLevelCost(BaseAttribute, lv));
-            }
-
-            return money;
         }
 
         /// <summary>
-        /// 根据传入的钱，计算可升级到的最大等级
+        /// 查找下一个需要去的商店
         /// </summary>
-        /// <param name="m">可使用的金额</param>
+        /// <param name="doAction">是否移动索引，若为真，CurrentShopIndex将指向返回的Shop的Index</param>
+        /// <returns>返回下一个需要去的商店，无商店则返回NULL</returns>
+        internal Shop FindNextShop(bool doAction = true)
+        {
+            foreach (var building in game.IndexBuildings)
+            {
+                if (building is not Shop) break;
+                
+                var shop = (Shop)building;
+                if (!shop)break;
+                
+                var shopIndex = shop.shopIndex;
+                // 找到第一个index比当前位置大的商店了
+                if (CurrentShopIndex<= -1 || shopIndex > CurrentShopIndex)
+                {
+                    if (doAction) CurrentShopIndex = shopIndex;
+                    
+                    return shop;
+                }
+            }
+
+            return null;
+        }
+
+
+        internal void CollectMoney()
+        {
+            var shop = game.GetShopByIndex(CurrentShopIndex);
+            if (!shop)
+            {
+                Log.Warning("[MortgageManager] collect failed. shop not found:" + CurrentShopIndex);
+                return;
+            }
+
+            var money = shop.DeliveryMoney(AvailableCapacity,CachedTransform.position,CollectDuration); 
+            if (money <= Money.Zero)
+            {
+                return;
+            }
+
+            Money.Add(money);
+            m_RollingMoney.ToValue(Money);
+        }
+
+        internal void Deposit()
+        {
+            game.AddMoney(Money);
+            Money.Value = 0;
+            m_RollingMoney.SetValue(Money.Zero);
+        }
+
+        internal Tweener MoveTo(Vector3 pos,float duration)
+        {
+            Tweener tweener = CachedTransform.DOLocalMove(pos, duration);
+            tweener.SetEase(Ease.InOutQuad);
+            tweener.SetAutoKill(false);
+            tweener.SetRecyclable(true);
+
+            tweener.Play();
+            
+            return tweener;
+        }
+        
+        internal Tweener MoveByPathInSpeed(Vector3 startPosition,Vector3[] path,float speed)
+        {
+            var totalDistance = 0f;
+            for (int i = 0,c=path.Length; i < c; i++)
+            {
+                totalDistance += Vector3.Distance(startPosition, path[i]);
+                startPosition = path[i];
+            }
+
+            return MoveByPath(path, totalDistance / speed);
+        }
+        internal Tweener MoveByPath(Vector3[] path,float duration)
+        {
+            global::DG.Tweening.Core.TweenerCore<Vector3, DG.Tweening.Plugins.Core.PathCore.Path, DG.Tweening.Plugins.Options.PathOptions> path2 = CachedTransform.DOLocalPath(path,duration);
+            path2.SetLookAt(0.01f);
+            path2.SetAutoKill(false);
+            path2.SetRecyclable(true);
+            path2.Play();
+            return path2;
+        }
+        
+        private static Vector3[] GetWayPoints()
+        {
+            return new Vector3[]
+            {
+            };
+        }
+
+        public bool Upgrade(int lv)
+        {
+            var cost = GetUpgradeCost(lv);
+            if (game.UseMoney(cost))
+            {
+                var fromLevel = Level;
+                Data.SetLevel(lv);
+                game.InvokeEvent(new ShopGame.UpgradeManagerEventArgs(game,lv - fromLevel));
+                return true;
+            }
+
+            return false;
+        }
+        public MortgageManagerData GetLevelAttribute(int lv)
+        {
+            return Data.GetLevelData(lv);
+        }
+        public Money GetUpgradeCost(int toLv)
+        {
+            return Data.GetUpgradeCost(toLv);
+        }
+        public Money UpgradeCost => GetUpgradeCost(Level+1);
+
+        /// <summary>
+        /// 钱能升级到的最高等级
+        /// </summary>
+        /// <param name="m">可以使用的钱</param>
         /// <returns></returns>
         public int GetMoneyMaxUpgradeLevel(Money m)
         {
-            var costSum = new Money();
-            var toLevel = Level;
-            var stackCount = 0;
-            while (true)
-            {
-                //需要确定当前的等级成本+已经检查的等级成本，小于总持有金额
-                var lv = toLevel + 1;
-                costSum.Add(CalcLevelCost(BaseAttribute, (int)lv));
-                
-                if (costSum > m)
-                {
-                    break;
-                }
-
-                toLevel = lv;
-
-                stackCount++;
-                if (stackCount >= 1000)
-                {
-                    break;
-                }
-            }
-
-            return toLevel;
+            return Data.GetMoneyMaxUpgradeLevel(m);
         }
 
-        private static float CalcLevelCollectTime(DRMortgageManager baseAttr, int lv)
+        protected override void OnHide(object userData)
         {
-            return Math.Max(baseAttr.BaseLoadSpeed - lv/8 * 0.01f, 0.2f);
+            base.OnHide(userData);
+            GameEntry.Fsm.DestroyFsm(fsm);
         }
 
-        public static Money CalcLevelCost(DRMortgageManager baseAttr, int lv)
+        internal void Reset()
         {
-            return baseAttr.BaseCost*Math.Pow(baseAttr.Factor, lv);
-        }
-        
-        public void AddAddition(List<IMortgageManagerAddition> additions)
-        {
-            m_AdditionCollection.AddRange(additions);
-            UpdateLevelAttribute();
-        }
-
-        public void AddAddition(IMortgageManagerAddition addition)
-        {
-            m_AdditionCollection.Add(addition);
-            UpdateLevelAttribute();
-        }
-
-        public bool turbo => m_TurboTimeDeadLine >= DateTime.Now;
-
-        public TimeSpan turboLeftTime => m_TurboTimeDeadLine - DateTime.Now;
-        public void AddTurboTime(TimeSpan ts)
-        {
-            m_TurboTimeDeadLine = DateTime.Now.AddTicks(ts.Ticks);
-        }
-
-        public void OnBeforeSerialize()
-        {
-            m_TurboTimeTicks = m_TurboTimeDeadLine.Ticks;
-        }
-        public void OnAfterDeserialize()
-        {
-            if (level <= 0) level = 1;
-            BaseAttribute = GameEntry.DataTable.GetDataTable<DRMortgageManager>().GetDataRow(1);
-            UpdateLevelAttribute();
-
-            if (m_TurboTimeTicks > 0)
-            {
-                m_TurboTimeDeadLine = new DateTime(m_TurboTimeTicks);
-            }
+            Data.SetLevel(1);
         }
     }
 
 
-    public class ShopBoxData:EntityData
+    public class MortgageManagerStateCollectMoney : FsmState<MortgageManager>
     {
-        public ShopData Data;
-        public Action Complete;
-
-
-        public ShopBoxData(ShopData dat, Action complete)
+        protected override void OnEnter(IFsm<MortgageManager> fsm)
         {
-            Data = dat;
-            Complete = complete;
-        }
-    }
-
-
-    [Serializable]
-    public class ShopData : ShopDataBase
-    {
-        public Money profitSpeed => CommodityPrice / commodityData.makeTime;
-        [NonSerialized]
-        public bool IsNew;
-
-        public Money CommodityPrice => GetLevelCommodityPrice(Level);
-
-        public int Level
-        {
-            get => level;
-            set => level = value;
+            base.OnEnter(fsm);
+            fsm.Owner.CollectMoney();
         }
 
-        [SerializeField]
-        private int level = 1;
-
-        public Money money = new Money(0d);
-        public CommodityData commodityData = new CommodityData();
-        public int PowerStepLevelCount = 25;
-
-
-        public ShopData()
+        protected override void OnUpdate(IFsm<MortgageManager> fsm, float elapseSeconds, float realElapseSeconds)
         {
-            
-        } 
-        public ShopData(int commodityId)
-        {
-            UpdateCommodityConfig(commodityId);
-        }
-
-        public ShopData(ShopConfig cfg) : base(cfg)
-        {
-            UpdateCommodityConfig(config.CommodityId);
-        }
-
-
-        public Money GetCommodityPrice(CommodityData commodityData)
-        {
-            return GetLevelCommodityPrice(level, commodityData);
-        }
-        /// <summary>
-        /// 所处的增幅阶层
-        /// </summary>
-        public int PowerStep => level % PowerStepLevelCount;
-
-        public Money GetLevelCommodityPrice(int lv,CommodityData cd = null)
-        {
-            if(cd == null) cd = commodityData;
-            return cd.Price * config.MultiValue * lv * Math.Pow(3, lv/ PowerStepLevelCount);
-        }
-        internal Money GetUpgradePrice(int toLv)
-        {
-            var money = new Money();
-            for (int lv = Level+1; lv <= toLv; lv++)
+            base.OnUpdate(fsm, elapseSeconds, realElapseSeconds);
+            var owner = fsm.Owner;
+            if (fsm.CurrentStateTime >= owner.CollectDuration)
             {
-                money.Add(GetLevelUpgradePrice(lv));
+                if (owner.IsFull)
+                {
+                    ChangeState<MortgageManagerStateGoBack>(fsm);
+                }
+                else
+                {
+                    ChangeState<MortgageManagerStateGoShop>(fsm);
+                }
             }
-
-            return money;
-        }
-        /// <summary>
-        /// 根据传入的持有金额，计算可升级到的最大等级
-        /// </summary>
-        /// <param name="m">金额（已考虑了折扣）</param>
-        /// <returns></returns>
-        public int GetMaxUpgradeLevel(Money m,float discount = 1f)
-        {
-            var toLevel = Level;
-            var costSum = new Money();
-            while (true)
-            {
-                var nowCost = GetLevelUpgradePrice(toLevel+1) * discount;
-                costSum.Add(nowCost);
-                if (costSum > m) break;
-                toLevel++;
-            }
-
-            return toLevel;
-        }
-
-        internal Money GetLevelUpgradePrice(int lv)
-        {
-            return config.BaseCost * Math.Pow(config.Factor, lv);
-        }
-        
-        private void UpdateCommodityConfig(int commodityId)
-        {
-            var commodity = GameEntry.DataTable.GetDataTable<DRCommodity>()
-                .GetDataRow(commodityId);
-            commodityData.SetCommodityConfig(commodity);
-        }
-        
-        
-        protected override void OnAfterDeserialize()
-        {
-            base.OnAfterDeserialize();
-
-            if (commodityData.CommodityId != config.CommodityId)
-            {
-                UpdateCommodityConfig(config.CommodityId);
-            }
-            
         }
     }
 }
