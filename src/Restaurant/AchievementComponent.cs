@@ -188,7 +188,7 @@ namespace Restaurant
         public void Load()
         {
             AchievementStateCollection stateCollection = null;
-            string data = GameEntry.Setting.GetString("Achievement");
+            string data = GameEntry.Setting.GetString(Constant.DataSaveKey.Achievement);
             if (!string.IsNullOrEmpty(data))
             {
                 try
@@ -218,7 +218,7 @@ namespace Restaurant
             Debug.LogError("[AchievementComponent] save state:" + data);
             if (data != null)
             {
-                GameEntry.Setting.SetString("Achievement", data);
+                GameEntry.Setting.SetString(Constant.DataSaveKey.Achievement, data);
                 GameEntry.Setting.Save();
             }
         }

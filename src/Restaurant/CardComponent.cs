@@ -150,7 +150,7 @@ namespace Restaurant
 
         internal void Load()
         {
-            var col = GameEntry.Setting.GetObject<CardCollection>($"PlayerCardData", new CardCollection(null));
+            var col = GameEntry.Setting.GetObject<CardCollection>(Constant.DataSaveKey.PlayerCardData, new CardCollection(null));
             InitCards(col);
         }
 
@@ -160,7 +160,7 @@ namespace Restaurant
             {
                 return;
             }
-            GameEntry.Setting.SetObject($"PlayerCardData", new CardCollection(cards));
+            GameEntry.Setting.SetObject(Constant.DataSaveKey.PlayerCardData, new CardCollection(cards));
             GameEntry.Setting.Save();
         }
 
