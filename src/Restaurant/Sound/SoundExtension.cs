@@ -39,7 +39,7 @@ namespace Restaurant.Sound
                 FadeInSeconds = FadeVolumeDuration,
                 SpatialBlend = 0f
             };
-            s_MusicSerialId = soundComponent.PlaySound(musicAudio.AssetPath, "BackgroundMusic", 20, mus, null, userData);
+            s_MusicSerialId = soundComponent.PlaySound(musicAudio.AssetPath, "BackgroundMusic", Constant.AssetPriority.MusicAsset, mus, null, userData);
 
             return s_MusicSerialId;
         }
@@ -69,7 +69,7 @@ namespace Restaurant.Sound
                 VolumeInSoundGroup = 1f,
                 SpatialBlend = 0f
             };
-            return soundComponent.PlaySound(soundAudio.AssetPath, "Sound", 30, sou, bindingEntity, userData);
+            return soundComponent.PlaySound(soundAudio.AssetPath, "Sound", Constant.AssetPriority.SoundAsset, sou, bindingEntity, userData);
         }
 
         public static bool IsMuted(this SoundComponent soundComponent, string soundGroupName)
