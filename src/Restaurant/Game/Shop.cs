@@ -584,7 +584,7 @@ namespace Restaurant.Game
         public void PlayEff()
         {
             CachedTransform.Find("OpenEffect").GetComponent<ParticleSystem>().Play();
-            GameEntry.Sound.PlaySound(101);
+            GameEntry.Sound.PlaySound((int)SoundExtension.Type.upgrade);
         }
 
         private void RefreshCasherMoney(bool tween = true)

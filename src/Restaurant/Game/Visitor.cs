@@ -226,7 +226,7 @@ namespace Restaurant.Game
         public void Pay(Money price)
         {
             fsm.FireEvent(this, (int)EventId.AcceptCommoditySuccess, price);
-            GameEntry.Sound.PlaySound(104);
+            GameEntry.Sound.PlaySound(Constant.Sound.PayMoney);
         }
 
         public bool UrgentOrder()
