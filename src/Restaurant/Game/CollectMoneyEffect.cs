@@ -88,7 +88,7 @@ namespace Restaurant.Game
             //因为粒子播放时间为0.7s
             var t = collectDuration/3;
             var particleMain = moneyParticleSystem.main;
-            var d = Mathf.Lerp(1.1f,1.9f,t);
+            var d = Mathf.Lerp(Constant.GameConfig.CollectMoneyEffectMinDuration,Constant.GameConfig.CollectMoneyEffectMaxDuration,t);
             particleMain.duration = d-0.7f;//持续总时间
 
             var v = Mathf.Lerp(8,16,1-t);

@@ -118,7 +118,7 @@ namespace Restaurant.Game
 
         private static int CalcFinishUpgradeCoin(TimeSpan timeSpan)
         {
-            return Mathf.CeilToInt((float)timeSpan.TotalSeconds / 240);
+            return Mathf.CeilToInt((float)timeSpan.TotalSeconds / Constant.GameConfig.CommodityUpgradeCoinTimeExchangeRate);
         }
 
         public Money GetUpgradeCost(int lv) => config.UpgradeCost * Math.Pow(7, lv - 1);

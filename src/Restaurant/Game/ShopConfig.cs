@@ -112,7 +112,7 @@ namespace Restaurant.Game
     {
         
         public Coin UnlockCoinCost => new (UnityEngine.Mathf.Max(
-            UnityEngine.Mathf.CeilToInt(UnlockCost/(game.ProfitSpeed*3600*0.5f)), 3));
+            UnityEngine.Mathf.CeilToInt(UnlockCost/(game.ProfitSpeed*3600*0.5f)), Constant.GameConfig.UnlockShopCoinMin));
 
         public ShopFieldData(ShopConfig cfg) : base(cfg)
         {

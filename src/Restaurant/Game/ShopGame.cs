@@ -1037,7 +1037,7 @@ namespace Restaurant.Game
 
             TimeSpan timeSpan = islandData.LeaveTime;
             double seconds = timeSpan.TotalSeconds;
-            if (seconds < 5)
+            if (seconds < Constant.GameConfig.MinOfflineProfitSeconds)
                 return;
             var added = GameEntry.Card.GetAdditionCalculator();
             Money extraSpeed = ProfitSpeed * (1 + (added.GetProfitAddition(IslandId)));

@@ -57,7 +57,7 @@ namespace Restaurant.Game
 
         public Commodity Commodity => commodity;
         private IFsm<Visitor> fsm;
-        public float speed = 6f;
+        public float speed = Constant.GameConfig.VisitorShoppingMoveSpeed;
         protected override void OnInit(object userData)
         {
             base.OnInit(userData);

@@ -79,7 +79,7 @@ namespace Restaurant.Game
                 var trans = visitor.CachedTransform;
 
                 //顾客通过网格是个比较密集的过程，所以使用匀速的折线运动
-                visitor.moveCharacter(Vector3.forward, elapseSeconds, 8f);
+                visitor.moveCharacter(Vector3.forward, elapseSeconds, Constant.GameConfig.VisitorLeaveMoveSpeed);
 
                 Vector3 cur_pos = trans.localPosition;
                 float cur_dist = getWayPointDistance(cur_pos);
@@ -190,7 +190,7 @@ namespace Restaurant.Game
                 else
                 {
                     m_WaitTime += elapseSeconds;
-                    if (m_WaitTime >= 2)
+                    if (m_WaitTime >= Constant.GameConfig.VisitorShoppingJoinQueueWaitTimeMax)
                     {
                         visitor.emotion = EmotionID.Sad;
                         ChangeState<VisitorLeave>(fsm);
