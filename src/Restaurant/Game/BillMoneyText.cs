@@ -27,7 +27,7 @@ namespace Restaurant.Game
             CachedTransform.forward = data.forward;
             m_ShowTime = 0;
             CachedTransform.DOLocalMoveY(position.y + 1.5f, 0.5f).OnComplete(StopMove);
-            text.text = (string)data.money;
+            text.text = data.money;
         }
 
         private void StopMove()

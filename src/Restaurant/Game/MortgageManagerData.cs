@@ -143,7 +143,7 @@ namespace Restaurant.Game
             {
                 //需要确定当前的等级成本+已经检查的等级成本，小于总持有金额
                 var lv = toLevel + 1;
-                costSum.Add(CalcLevelCost(BaseAttribute, (int)lv));
+                costSum.Add(CalcLevelCost(BaseAttribute, lv));
                 
                 if (costSum > m)
                 {
