@@ -194,12 +194,12 @@ namespace Restaurant.Game
         }
         internal Tweener MoveByPath(Vector3[] path,float duration)
         {
-            global::DG.Tweening.Core.TweenerCore<Vector3, DG.Tweening.Plugins.Core.PathCore.Path, DG.Tweening.Plugins.Options.PathOptions> path2 = CachedTransform.DOLocalPath(path,duration);
-            path2.SetLookAt(0.01f);
-            path2.SetAutoKill(false);
-            path2.SetRecyclable(true);
-            path2.Play();
-            return path2;
+            global::DG.Tweening.Core.TweenerCore<Vector3, DG.Tweening.Plugins.Core.PathCore.Path, DG.Tweening.Plugins.Options.PathOptions> tweener = CachedTransform.DOLocalPath(path,duration);
+            tweener.SetLookAt(0.01f);
+            tweener.SetAutoKill(false);
+            tweener.SetRecyclable(true);
+            tweener.Play();
+            return tweener;
         }
         
         private static Vector3[] GetWayPoints()
