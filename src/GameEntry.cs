@@ -129,7 +129,7 @@ public class GameEntry : MonoBehaviour
     {
         try
         {
-            string data = PlayerPrefs.GetString("PlayerData");
+            string data = PlayerPrefs.GetString(Constant.DataSaveKey.PlayerData);
             Debug.Log("-------------LoadPlayerData------------\n" + data);
             if (string.IsNullOrEmpty(data))
             {
@@ -156,7 +156,7 @@ public class GameEntry : MonoBehaviour
         if (playerData == null) return;
         var json = Utility.Json.ToJson(playerData);
         Debug.Log("--------SavePlayerData----------\n"+playerData.islands[1].money.Value+"\n" + json);
-        PlayerPrefs.SetString("PlayerData",json);
+        PlayerPrefs.SetString(Constant.DataSaveKey.PlayerData,json);
         PlayerPrefs.Save();
     }
     

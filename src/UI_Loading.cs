@@ -66,7 +66,7 @@ public class UI_Loading : UI_LoadingComponent
 
     public void OnGuideFinish()
     {
-        GameEntry.Setting.SetInt("GuideStep", 1);
+        GameEntry.Setting.SetInt(Restaurant.Constant.DataSaveKey.GuideStep, 1);
         ResumeLoading();
     }
 

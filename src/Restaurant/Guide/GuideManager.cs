@@ -12,10 +12,10 @@ namespace Restaurant.Guide
     {
         public static int CurrentStep
         {
-            get => GameEntry.Setting.GetInt("GuideStep", 1);
+            get => GameEntry.Setting.GetInt(Constant.DataSaveKey.GuideStep, 1);
             set
             {
-                GameEntry.Setting.SetInt("GuideStep", value);
+                GameEntry.Setting.SetInt(Constant.DataSaveKey.GuideStep, value);
                 GameEntry.Setting.Save();
             }
         }
